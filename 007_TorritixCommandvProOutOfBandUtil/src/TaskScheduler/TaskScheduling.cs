@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.InteropServices;
 
-namespace TaskScheduler
+namespace Torritix.Command.vProOutOfBand.Utils.TaskScheduler
 {
     #region COM Interop Interfaces
     /// <summary>
@@ -145,6 +145,86 @@ namespace TaskScheduler
         TASK_ACTION_COM_HANDLER = 5,
         TASK_ACTION_SEND_EMAIL = 6,
         TASK_ACTION_SHOW_MESSAGE = 7
+    }
+    [ComImport]
+    [InterfaceType(ComInterfaceType.InterfaceIsDual)]
+    [TypeIdentifier]
+    [Guid("8CFAC062-A080-4C15-9A88-AA7C2AF80DFC")]
+    public interface ITaskFolder
+    {
+        [DispId(4)]
+        [return: MarshalAs(UnmanagedType.Interface)]
+        ITaskFolder CreateFolder([In][MarshalAs(UnmanagedType.BStr)] string subFolderName, [In][Optional][MarshalAs(UnmanagedType.Struct)] object sddl);
+
+        [DispId(10)]
+        [return: MarshalAs(UnmanagedType.Interface)]
+        IRegisteredTask RegisterTaskDefinition([In][MarshalAs(UnmanagedType.BStr)] string Path, [In][MarshalAs(UnmanagedType.Interface)] ITaskDefinition pDefinition, [In] int flags, [In][MarshalAs(UnmanagedType.Struct)] object UserId, [In][MarshalAs(UnmanagedType.Struct)] object password, [In] _TASK_LOGON_TYPE LogonType, [In][Optional][MarshalAs(UnmanagedType.Struct)] object sddl);
+    }
+
+    [ComImport]
+    [InterfaceType(ComInterfaceType.InterfaceIsDual)]
+    [TypeIdentifier]
+    [Guid("F5BC8FC5-536D-4F77-B852-FBC1356FDEB6")]
+    public interface ITaskDefinition
+    {
+        IRegistrationInfo RegistrationInfo { [DispId(1)][return: MarshalAs(UnmanagedType.Interface)] get; }
+
+        ITriggerCollection Triggers { [DispId(2)][return: MarshalAs(UnmanagedType.Interface)] get; }
+
+        ITaskSettings Settings { [DispId(7)][return: MarshalAs(UnmanagedType.Interface)] get; }
+
+        IActionCollection Actions { [DispId(12)][return: MarshalAs(UnmanagedType.Interface)] get; }
+    }
+
+    [ComImport]
+    [InterfaceType(ComInterfaceType.InterfaceIsDual)]
+    [TypeIdentifier]
+    [Guid("09941815-EA89-4B5B-89E0-2A773801FAC3")]
+    public interface ITrigger
+    {
+    }
+
+    [ComImport]
+    [InterfaceType(ComInterfaceType.InterfaceIsDual)]
+    [TypeIdentifier]
+    [Guid("BAE54997-48B1-4CBE-9965-D6BE263EBEA4")]
+    public interface IAction
+    {
+    }
+
+    [ComImport]
+    [InterfaceType(ComInterfaceType.InterfaceIsDual)]
+    [TypeIdentifier]
+    [Guid("4C3D624D-FD6B-49A3-B9B7-09CB3CD3F047")]
+    public interface IExecAction : IAction
+    {
+        string Id { [DispId(1)][return: MarshalAs(UnmanagedType.BStr)] get; [DispId(1)][param: In][param: MarshalAs(UnmanagedType.BStr)] set; }
+
+        string Path { [DispId(10)][return: MarshalAs(UnmanagedType.BStr)] get; [DispId(10)][param: In][param: MarshalAs(UnmanagedType.BStr)] set; }
+
+        string Arguments { [DispId(11)][return: MarshalAs(UnmanagedType.BStr)] get; [DispId(11)][param: In][param: MarshalAs(UnmanagedType.BStr)] set; }
+
+        string WorkingDirectory { [DispId(12)][return: MarshalAs(UnmanagedType.BStr)] get; [DispId(12)][param: In][param: MarshalAs(UnmanagedType.BStr)] set; }
+    }
+
+    [ComImport]
+    [InterfaceType(ComInterfaceType.InterfaceIsDual)]
+    [TypeIdentifier]
+    [Guid("9C86F320-DEE3-4DD1-B972-A303F26B061E")]
+    public interface IRegisteredTask
+    {
+    }
+
+    [TypeIdentifier("e34cb9f1-c7f7-424c-be29-027dcc09363a", "TaskScheduler._TASK_TRIGGER_TYPE2")]
+    public enum _TASK_TRIGGER_TYPE2
+    {
+        TASK_TRIGGER_TIME = 1
+    }
+
+    [TypeIdentifier("e34cb9f1-c7f7-424c-be29-027dcc09363a", "TaskScheduler._TASK_LOGON_TYPE")]
+    public enum _TASK_LOGON_TYPE
+    {
+        TASK_LOGON_INTERACTIVE_TOKEN = 3
     }
     #endregion COM Interop Interfaces
 }
