@@ -160,7 +160,7 @@ namespace Torritix.Command.vProOutOfBand.Core
 
                     Log.Write(LogLevelEnum.Verbose, "CSD-ASD01", "HostName:" + CurrentClient.HostName);
 
-                    connection1.NetworkAddress = CurrentClient.IpAddress;
+                    connection1.NetworkAddress = CurrentClient.IPAddress;
                     // A TLS connection is addressed by host name, an unencrypted one by IP
                     // address.
                     if (connection1.Tls)
@@ -168,7 +168,7 @@ namespace Torritix.Command.vProOutOfBand.Core
                         connection1.NetworkAddress = CurrentClient.HostName;
                     }
 
-                    Client client1 = new Client(CurrentClient.IpAddress);
+                    Client client1 = new Client(CurrentClient.IPAddress);
                     SystemInfo systemInfo1 = new SystemInfo(client1);
 
                     try

@@ -388,7 +388,7 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
             systemRec.Fw_version = null;
             systemRec.Bios_version = null;
             systemRec.Machine_model = null;
-            systemRec.Machine_type = (byte)MachineType.UNKNOWN;
+            systemRec.Machine_type = (byte)MachineType.Unknown;
             dc.Torritix_OOBSystems.InsertOnSubmit(systemRec);
             return systemRec;
         }

@@ -22,7 +22,7 @@ namespace Torritix.Command.vProOutOfBand.GUI.Converters
                     // falls into the default case, so it shows as unknown.
                     switch (value as ManagementType?)
                     {
-                        case ManagementType.Amt: retVal = App.LoadResource<String>("localAMT"); break;
+                        case ManagementType.AMT: retVal = App.LoadResource<String>("localAMT"); break;
                         case ManagementType.Standard: retVal = App.LoadResource<String>("localStandard"); break;
                         default: retVal = App.LoadResource<String>("localUnknown"); break;
                     }

@@ -127,7 +127,7 @@ namespace Torritix.Command.vProOutOfBand.Execution.AMTUtils
                 {
                     if (amtClassInstance.Dedicated[0] == 33)
                     {
-                        systemInfo.MachineType = MachineType.Laptop;
+                        systemInfo.MachineType = MachineType.Mobile;
                         Log.Write(LogLevelEnum.INFO, "MachineType Notebook");
                     }
                     else

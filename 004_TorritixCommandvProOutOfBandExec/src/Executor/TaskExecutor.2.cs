@@ -300,7 +300,7 @@ namespace Torritix.Command.vProOutOfBand.Execution.Executor
         string powerPackageGUID = string.Empty;
 
         //Min version 6.0
-        if (systemInfo.MachineType == MachineType.MOBILE)
+        if (systemInfo.MachineType == MachineType.Mobile)
         {
           int mobilePowerPackage = configuration.MobilePowerPackage;
           if (MobilePowerPackageGUIDs.ContainsKey(mobilePowerPackage))
@@ -323,7 +323,7 @@ namespace Torritix.Command.vProOutOfBand.Execution.Executor
             Log.Write(LogLevelEnum.ALL, "EXECUT-CMT3: No change to configuration requested");
           }
         }
-        else if (systemInfo.MachineType != MachineType.UNIDENTIFIED)
+        else if (systemInfo.MachineType != MachineType.Unknown)
         {
           int desktopPowerPackage = configuration.DesktopPowerPackage;
           if (DesktopPowerPackageGUIDs.ContainsKey(desktopPowerPackage))

@@ -50,7 +50,7 @@ namespace Torritix.Command.vProOutOfBand.Execution.Executor
                         // Consent defaults to Disabled with a timeout of 0. These values stay in
                         // place when the firmware version is empty or older than 6.0, or when the
                         // reads below do not set them.
-                        intelManageabilityInfo.UserConsent = UserConsent.Disabled;
+                        intelManageabilityInfo.UserConsent = UserConsent.None;
                         intelManageabilityInfo.UserConsentTimeout = 0;
 
                         // currecnt firmware version
@@ -211,11 +211,11 @@ namespace Torritix.Command.vProOutOfBand.Execution.Executor
                     // 0, leaves the existing UserConsent value in place.
                     if (optInService.OptInRequired == 1)
                     {
-                        intelManageabilityInfo.UserConsent = UserConsent.Frequent;
+                        intelManageabilityInfo.UserConsent = UserConsent.KVM;
                     }
                     else if (optInService.OptInRequired == 0xFFFFFFFF)
                     {
-                        intelManageabilityInfo.UserConsent = UserConsent.Always;
+                        intelManageabilityInfo.UserConsent = UserConsent.All;
                     }
                 }
 

@@ -145,16 +145,16 @@ namespace Torritix.Command.vProOutOfBand.Execution.Executor
                         provisioningInfo.Mode = ProvisioningMode.TlsPsk;
                         break;
                     case 2:
-                        provisioningInfo.Mode = ProvisioningMode.TlsPubParkInfra;
+                        provisioningInfo.Mode = ProvisioningMode.PKI;
                         break;
                     default:
-                        provisioningInfo.Mode = ProvisioningMode.Undefined;
+                        provisioningInfo.Mode = ProvisioningMode.Unprovisioned;
                         break;
                 }
             }
             catch
             {
-                provisioningInfo.Mode = ProvisioningMode.Undefined;
+                provisioningInfo.Mode = ProvisioningMode.Unprovisioned;
             }
             
             // The audit record reports the provisioning server address as a 32-bit integer; it is
@@ -202,7 +202,7 @@ namespace Torritix.Command.vProOutOfBand.Execution.Executor
         /// <param name="provisioningInfo">The provisioning information.</param>
         private static void InitProvisioningInfo(ProvisioningInfo provisioningInfo)
         {
-            provisioningInfo.Mode = ProvisioningMode.Undefined;
+            provisioningInfo.Mode = ProvisioningMode.Unprovisioned;
             provisioningInfo.IpAddress = "n/a";
             provisioningInfo.Fqdn = "n/a";
             // Without a recorded time the report shows the time of the query, not a provisioning
@@ -236,7 +236,7 @@ namespace Torritix.Command.vProOutOfBand.Execution.Executor
                         provisioningInfo.Mode = ProvisioningMode.TlsPsk;
                         break;
                     case 2:
-                        provisioningInfo.Mode = ProvisioningMode.TlsPubParkInfra;
+                        provisioningInfo.Mode = ProvisioningMode.PKI;
                         break;
                 }
             }
@@ -315,7 +315,7 @@ namespace Torritix.Command.vProOutOfBand.Execution.Executor
         /// <param name="provisioningInfo">The provisioning information object.</param>
         private static void GetClientProvisioning(IPS_ClientProvisioningRecord provisioningRecord, ProvisioningInfo provisioningInfo)
         {
-            provisioningInfo.Mode = ProvisioningMode.Client;
+            provisioningInfo.Mode = ProvisioningMode.HostBasedSetup;
             if (provisioningRecord.CreationTimeStampExist)
             {
                 provisioningInfo.ProvDT = ConvertCimDateTime(provisioningRecord.CreationTimeStamp);
@@ -327,11 +327,11 @@ namespace Torritix.Command.vProOutOfBand.Execution.Executor
                 // algorithm at its default of None.
                 if (provisioningRecord.HashAlgorithm == 2)
                 {
-                    provisioningInfo.hashAlgorithm = HashAlgorithmType.Sha1;
+                    provisioningInfo.hashAlgorithm = HashAlgorithmType.SHA1;
                 }
                 else if (provisioningRecord.HashAlgorithm == 3)
                 {
-                    provisioningInfo.hashAlgorithm = HashAlgorithmType.Sha256;
+                    provisioningInfo.hashAlgorithm = HashAlgorithmType.SHA256;
                 }
             }
 
@@ -348,7 +348,7 @@ namespace Torritix.Command.vProOutOfBand.Execution.Executor
         /// <param name="provisioningInfo">The provisioning information object.</param>
         private static void GetAdminProvisioning(IPS_AdminProvisioningRecord provisioningRecord, ProvisioningInfo provisioningInfo)
         {
-            provisioningInfo.Mode = ProvisioningMode.Admin;
+            provisioningInfo.Mode = ProvisioningMode.AdminControl;
             if (provisioningRecord.CreationTimeStampExist)
             {
                 provisioningInfo.ProvDT = ConvertCimDateTime(provisioningRecord.CreationTimeStamp);

@@ -206,5 +206,41 @@ namespace Torritix.Command.vProOutOfBand.Defs
                 dHCPEnabled = value;
             }
         }
+
+        /** <summary>
+         * The system discovery and the available systems build a DiscoveredSystem with the same
+         * seven values in the order (host name, AMT version, address, model, service tag, OS name,
+         * provisioned); these properties name those slots.
+         * </summary>
+         */
+        public String AmtVersion
+        {
+            get { return domainName; }
+            set { domainName = value; }
+        }
+
+        public String Model
+        {
+            get { return subnetMask; }
+            set { subnetMask = value; }
+        }
+
+        public String ServiceTag
+        {
+            get { return defaultGateway; }
+            set { defaultGateway = value; }
+        }
+
+        public String OsName
+        {
+            get { return dNSServer; }
+            set { dNSServer = value; }
+        }
+
+        public String Provisioned
+        {
+            get { return dHCPEnabled; }
+            set { dHCPEnabled = value; }
+        }
     }
 }
