@@ -22,5 +22,29 @@ namespace Torritix.Command.vProOutOfBand.Tests
       public static void Init()
       {
       }
+
+      /// <summary>
+      /// A new database file made from the schema that Data ships, as the README's install step
+      /// makes it, and the connection string pointed at it.
+      /// </summary>
+      public static string CreateDatabase(string name)
+      {
+         string file = Path.Combine(Root, name + ".sdf");
+         string schema = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Schema.sql");
+         Run("sqlite3", "\"" + file + "\" \".read '" + schema + "'\"");
+         Utils.Settings.ProgramConfigData.DBConnString = "Data Source=" + file + ";Persist Security Info=False";
+         return file;
+      }
+
+      public static string Run(string program, string arguments)
+      {
+         var startInfo = new System.Diagnostics.ProcessStartInfo(program, arguments) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
+         using (var process = System.Diagnostics.Process.Start(startInfo))
+         {
+            string output = process.StandardOutput.ReadToEnd() + process.StandardError.ReadToEnd();
+            process.WaitForExit();
+            return output;
+         }
+      }
    }
 }

@@ -143,7 +143,7 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
                         // If the previous task was successful, then only redo if rerunAll flag is set to true.
                         // rerunAll flag will be true in the event that the user has selected to rerun Succeeded Cients as well as Pending and Failed Clients
                         // rerunAll will be false in the event that the user selects to rerun Pending and Failed Clients only
-                        if (rerunAll || client.Result_code != (short)vProStatusCode.Succeeded)
+                        if (rerunAll || client.Result_code != (short)TaskResultCode.Success)
                         {
                             // A result code of 0 marks the client as not yet run again. Succeeded
                             // clients keep their results unless rerunAll is set.

@@ -5,7 +5,6 @@ using Torritix.CommonFramework.Logging;
 using Torritix.Command.vProOutOfBand.Defs.Battery;
 using Torritix.Command.vProOutOfBand.Data.Reports.BatteryHealth;
 using Torritix.Command.vProOutOfBand.Data.Reports.IntelManageability;
-using Torritix.Command.vProOutOfBand.Data.Reports.ProvisioningState;
 using Torritix.Command.vProOutOfBand.Data.Reports.HardwareInventory;
 using System.Data.SqlServerCe;
 

@@ -163,9 +163,9 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
             {
                 // Only these three states can be canceled. Tasks in any other state are left
                 // untouched.
-                if (taskRec.Status == (byte)Task.TaskStatus.Pending || taskRec.Status == (byte)Task.TaskStatus.WaitingForReply || taskRec.Status == (byte)Task.TaskStatus.Running)
+                if (taskRec.Status == (byte)TaskStatus.Pending || taskRec.Status == (byte)TaskStatus.WaitingForReply || taskRec.Status == (byte)TaskStatus.Running)
                 {
-                    taskRec.Status = (byte)Task.TaskStatus.Canceled;
+                    taskRec.Status = (byte)TaskStatus.Canceled;
                     Log.Write(LogLevelEnum.INFO, "STORG-CCT1: Changing task status to canceled");
                     result = submitChanges(dc);
                 }
@@ -327,7 +327,7 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
                 new Torritix_OOBTasks
                 {
                     Type = (byte)task.TaskType,
-                    Status = (byte)Task.TaskStatus.Pending,
+                    Status = (byte)TaskStatus.Pending,
                     Execution_time = 0,
                     Description = task.Description,
                     Client_name = task.ClientName,

@@ -319,50 +319,6 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
             connection.Tls = ProgramConfigData.TLS;            
         }
 
-        /// <summary>
-        /// Wraps a value in quotes so that it is passed as a single command line argument.
-        /// </summary>
-        private static string QuoteArgument(string value)
-        {
-            // Builds one argument in the Windows command-line quoting form. Backslashes are
-            // literal except in a run that comes right before a quote. For example, a\"b becomes
-            // "a\\\"b", C:\dir\ becomes "C:\dir\\", and null becomes "", which still passes an
-            // empty argument.
-            StringBuilder quoted = new StringBuilder("\"");
-            int backslashes = 0;
-
-            foreach (char ch in value ?? string.Empty)
-            {
-                if (ch == '\\')
-                {
-                    // A run of backslashes is held back because how many to write depends on the
-                    // character that follows the run.
-                    backslashes++;
-                    continue;
-                }
-
-                if (ch == '"')
-                {
-                    // Before a quote, the run is doubled so each backslash stays literal, and one
-                    // more backslash escapes the quote. A run of 1 therefore becomes 3.
-                    quoted.Append('\\', backslashes * 2 + 1);
-                }
-                else
-                {
-                    // Backslashes that are not followed by a quote are written unchanged.
-                    quoted.Append('\\', backslashes);
-                }
-
-                quoted.Append(ch);
-                backslashes = 0;
-            }
-
-            // A trailing run is doubled so that the closing quote below is not escaped.
-            quoted.Append('\\', backslashes * 2);
-            quoted.Append('"');
-
-            return quoted.ToString();
-        }
 
         #endregion
 
@@ -636,7 +592,7 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
                         // Every string value is quoted so that spaces or quotes in an address or
                         // credential stay inside one argument. The two numbers are written as they
                         // are.
-                        arguments.Append(string.Format("-host {0} -user {1} -pass {2} -winusername {3} -winpassword {4} -sessiontimeout {5} -defaultscreen {6}", QuoteArgument(Convert.ToString(client.NetworkAddress)), QuoteArgument(connection.Username), QuoteArgument(connection.Password), QuoteArgument(connection.WinUsername), QuoteArgument(connection.WinPassword), kvmSettings.SessionTimeout, (int)MapVideoOutputToVideoScreen(userKVMSettings.VideoOutput)));
+                        arguments.Append(string.Format("-host {0} -user {1} -pass {2} -winusername {3} -winpassword {4} -sessiontimeout {5} -defaultscreen {6}", EnclosedArgument(Convert.ToString(client.NetworkAddress)), EnclosedArgument(connection.Username), EnclosedArgument(connection.Password), EnclosedArgument(connection.WinUsername), EnclosedArgument(connection.WinPassword), kvmSettings.SessionTimeout, (int)MapVideoOutputToVideoScreen(userKVMSettings.VideoOutput)));
 
                         if (connection.Tls)
                         {

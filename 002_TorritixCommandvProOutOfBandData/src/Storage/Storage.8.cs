@@ -9,7 +9,6 @@ using Torritix.Command.vProOutOfBand.Data.Reports.Provisioning;
 using Torritix.Command.vProOutOfBand.Data.Reports.BatteryHealth;
 using Torritix.Command.vProOutOfBand.Data.Tasks;
 using Torritix.Command.vProOutOfBand.Defs.Battery;
-using Torritix.Command.vProOutOfBand.Utils.File;
 using Torritix.Command.vProOutOfBand.Utils.Settings;
 
 namespace Torritix.Command.vProOutOfBand.Data.Storage

@@ -4,8 +4,6 @@ using System.Data.Linq;
 using System.Linq;
 using Torritix.CommonFramework.Logging;
 using Torritix.Command.vProOutOfBand.Data.Tasks;
-using Torritix.Command.vProOutOfBand.Data.Alerts;
-using Torritix.Command.vProOutOfBand.Data.Events;
 using Torritix.Command.vProOutOfBand.Defs;
 using Torritix.Command.vProOutOfBand.Data.Reports;
 

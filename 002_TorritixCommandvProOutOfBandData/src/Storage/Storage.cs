@@ -3,11 +3,8 @@ using System.Data.Linq;
 using System.Data.SqlClient;
 
 using Torritix.Command.vProOutOfBand.Data.Tasks;
-using Torritix.Command.vProOutOfBand.Data.Scheduling;
-using Torritix.Command.vProOutOfBand.Data.Systems;
 using Torritix.Command.vProOutOfBand.Data.Reports;
 using Torritix.Command.vProOutOfBand.Data.Reports.HardwareInventory;
-using Torritix.Command.vProOutOfBand.Data.ServiceTagComparison;
 
 using SqlCE = System.Data.SqlServerCe;
 

@@ -41,7 +41,19 @@ namespace Torritix.Command.vProOutOfBand.Data.Tasks
         /// Diskette Drive
         /// </summary>
         [Description("Diskette Drive")]
-        DisketteDrive
+        DisketteDrive,
+
+        // Names the other parts use for the devices above.
+        None = Undefined,
+        InternalHdd = InternalHDD,
+        HardDisk = InternalHDD,
+        OpticalDisk = CdDvdDrive,
+        OnboardNic = OnboardNIC,
+        Network = OnboardNIC,
+        USB = USBDevice,
+        UsbStorageDevice = USBDevice,
+        Floppy = DisketteDrive,
+        FloppyDiskDrive = DisketteDrive
     }
 
 }

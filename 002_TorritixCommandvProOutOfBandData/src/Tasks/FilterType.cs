@@ -14,6 +14,9 @@ namespace Torritix.Command.vProOutOfBand.Data.Tasks
 
         Client,
 
-        ScheduledTime
+        ScheduledTime,
+
+        TaskStatus = Status,
+        ScheduledDate = ScheduledTime
     }
 }

@@ -18,6 +18,9 @@ namespace Torritix.Command.vProOutOfBand.Data.Tasks
         /// <summary>
         /// Permanent
         /// </summary>
-        Permanent
+        Permanent,
+
+        FirstBootOnly = OneTime,
+        AlwaysUse = Permanent
     }
 }

@@ -33,6 +33,18 @@ namespace Torritix.Command.vProOutOfBand.Data.Tasks
         /// <summary>
         /// Power Status Query
         /// </summary>
-        GetSystemPowerState
+        GetSystemPowerState,
+
+        // Names the other parts use for the commands above.
+        PowerOn = AMTPowerOn,
+        PowerUpAmtOnly = AMTPowerOn,
+        PowerOff = AMTPowerOff,
+        PowerDownAmtOnly = AMTPowerOff,
+        SoftOff = GracefulShutdown,
+        PowerDownOSGraceful = GracefulShutdown,
+        SoftReboot = GracefulRestart,
+        PowerCycleOSReset = GracefulRestart,
+        GetPowerState = GetSystemPowerState,
+        PowerStateQuery = GetSystemPowerState
     }
 }

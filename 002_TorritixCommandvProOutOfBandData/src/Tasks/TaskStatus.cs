@@ -52,6 +52,22 @@ namespace Torritix.Command.vProOutOfBand.Data.Tasks
         /// Aborted
         /// </summary>
         [Description("Aborted")]
-        Aborted
+        Aborted,
+
+        [Description("Waiting for reply")]
+        WaitingForReply = 4,
+
+        [Description("Failed")]
+        Failed = 14,
+
+        // Names the other parts use for the statuses above. New tasks are Pending.
+        Current = Pending,
+        Completed = Completed_NoErrors,
+        Succeeded = Completed_NoErrors,
+        CompleteWithError = Completed_WithErrors,
+        SucceededWithErrors = Completed_WithErrors,
+        SucceededWithUnavailableAttribute = Completed_WithErrors,
+        Cancelled = Canceled,
+        AbortedWithError = Failed
     }
 }

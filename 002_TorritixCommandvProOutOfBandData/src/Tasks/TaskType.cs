@@ -71,7 +71,9 @@ namespace Torritix.Command.vProOutOfBand.Data.Tasks
         /// <summary>
         /// Retrieve HDD
         /// </summary>
-        RetrieveHDD
+        RetrieveHDD,
+
+        RetrieveHdd = RetrieveHDD
     }
 
 }

@@ -62,6 +62,30 @@ namespace Torritix.Command.vProOutOfBand.Data.Tasks
     }
 
     /// <summary>
+    /// Concrete derivative of Task that abstracts a query of the hardware inventory
+    /// </summary>
+    public class QueryHardwareInventory : Task
+    {
+        /// <summary>
+        /// Parameterless Constructor that sets TaskType to QueryHardwareInventory
+        /// </summary>
+        public QueryHardwareInventory()
+            : base()
+        {
+            TaskType = TaskType.QueryHardwareInventory;
+        }
+
+        /// <summary>
+        /// String representation of the class object.
+        /// </summary>
+        /// <returns>A string representation of this object.</returns>
+        public override string ToString()
+        {
+            return base.ToString() + Log.CLASS_END;
+        }
+    }
+
+    /// <summary>
     /// Concrete derivative of Task that abstracts a query provisioning state
     /// </summary>
     public class QueryProvisioning : Task

@@ -1,0 +1,124 @@
+using System;
+using System.Data.Linq;
+using System.Data.Linq.Mapping;
+
+namespace Torritix.Command.vProOutOfBand.Data
+{
+    /// <summary>
+    /// A row of Torritix_OOBHwHddReports.
+    /// </summary>
+    [Table(Name = "Torritix_OOBHwHddReports")]
+    public class Torritix_OOBHwHddReports
+    {
+        private int _Pk_id;
+        private int _Fk_system_id;
+        private DateTime _Last_updated;
+        private string _Hdd_model;
+        private int _Hdd_size;
+        private EntityRef<Torritix_OOBSystems> _Torritix_OOBSystems;
+
+        public Torritix_OOBHwHddReports()
+        {
+            this._Torritix_OOBSystems = default(EntityRef<Torritix_OOBSystems>);
+        }
+
+        [Column(Name = "pk_id", Storage = "_Pk_id", AutoSync = AutoSync.OnInsert, DbType = "Int NOT NULL IDENTITY", IsPrimaryKey = true, IsDbGenerated = true)]
+        public int Pk_id
+        {
+            get { return this._Pk_id; }
+            set
+            {
+                if (this._Pk_id != value)
+                {
+                    this._Pk_id = value;
+                }
+            }
+        }
+
+        [Column(Name = "fk_system_id", Storage = "_Fk_system_id", DbType = "Int NOT NULL")]
+        public int Fk_system_id
+        {
+            get { return this._Fk_system_id; }
+            set
+            {
+                if (this._Fk_system_id != value)
+                {
+                    if (this._Torritix_OOBSystems.HasLoadedOrAssignedValue)
+                    {
+                        throw new ForeignKeyReferenceAlreadyHasValueException();
+                    }
+
+                    this._Fk_system_id = value;
+                }
+            }
+        }
+
+        [Column(Name = "last_updated", Storage = "_Last_updated", DbType = "DateTime NOT NULL")]
+        public DateTime Last_updated
+        {
+            get { return this._Last_updated; }
+            set
+            {
+                if (this._Last_updated != value)
+                {
+                    this._Last_updated = value;
+                }
+            }
+        }
+
+        [Column(Name = "hdd_model", Storage = "_Hdd_model", DbType = "NVarChar(64) NOT NULL", CanBeNull = false)]
+        public string Hdd_model
+        {
+            get { return this._Hdd_model; }
+            set
+            {
+                if (this._Hdd_model != value)
+                {
+                    this._Hdd_model = value;
+                }
+            }
+        }
+
+        [Column(Name = "hdd_size", Storage = "_Hdd_size", DbType = "Int NOT NULL")]
+        public int Hdd_size
+        {
+            get { return this._Hdd_size; }
+            set
+            {
+                if (this._Hdd_size != value)
+                {
+                    this._Hdd_size = value;
+                }
+            }
+        }
+
+        [Association(Name = "Torritix_OOBSystems_Torritix_OOBHwHddReports_fk_system_id", Storage = "_Torritix_OOBSystems", ThisKey = "Fk_system_id", OtherKey = "Pk_id", IsForeignKey = true)]
+        public Torritix_OOBSystems Torritix_OOBSystems
+        {
+            get { return this._Torritix_OOBSystems.Entity; }
+            set
+            {
+                Torritix_OOBSystems previous = this._Torritix_OOBSystems.Entity;
+                if (previous != value || !this._Torritix_OOBSystems.HasLoadedOrAssignedValue)
+                {
+                    if (previous != null)
+                    {
+                        this._Torritix_OOBSystems.Entity = null;
+                        previous.Torritix_OOBHwHddReports.Remove(this);
+                    }
+
+                    this._Torritix_OOBSystems.Entity = value;
+                    if (value != null)
+                    {
+                        value.Torritix_OOBHwHddReports.Add(this);
+                        this._Fk_system_id = value.Pk_id;
+                    }
+                    else
+                    {
+                        this._Fk_system_id = default(int);
+                    }
+                }
+            }
+        }
+    }
+}
