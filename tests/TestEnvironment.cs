@@ -17,6 +17,7 @@ namespace Torritix.Command.vProOutOfBand.Tests
          Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Root, "registry"));
          Environment.SetEnvironmentVariable("ProgramData", Path.Combine(Root, "ProgramData"));
          Environment.SetEnvironmentVariable("TASK_SCHEDULER_DIR", Path.Combine(Root, "tasks"));
+         Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", "local:" + Path.Combine(Root, "eventlog"));
       }
 
       public static void Init()
