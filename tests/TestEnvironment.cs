@@ -16,8 +16,10 @@ namespace Torritix.Command.vProOutOfBand.Tests
          Directory.CreateDirectory(Root);
          Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Root, "registry"));
          Environment.SetEnvironmentVariable("ProgramData", Path.Combine(Root, "ProgramData"));
+         Environment.SetEnvironmentVariable("MONO_IOMAP", "all");
          Environment.SetEnvironmentVariable("TASK_SCHEDULER_DIR", Path.Combine(Root, "tasks"));
          Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", "local:" + Path.Combine(Root, "eventlog"));
+         Environment.SetEnvironmentVariable("AMT_SIMULATOR_DIR", Path.Combine(Root, "amt"));
       }
 
       public static void Init()
@@ -35,6 +37,21 @@ namespace Torritix.Command.vProOutOfBand.Tests
          Run("sqlite3", "\"" + file + "\" \".read '" + schema + "'\"");
          Utils.Settings.ProgramConfigData.DBConnString = "Data Source=" + file + ";Persist Security Info=False";
          return file;
+      }
+
+      /// <summary>
+      /// Runs Execution.exe, as the scheduler starts it, from the folder of the Utils assembly.
+      /// </summary>
+      public static int RunExecution()
+      {
+         var startInfo = new System.Diagnostics.ProcessStartInfo("mono", "\"" + Path.Combine(Utils.Settings.ProgramConfigData.ExecutionPath, "Execution.exe") + "\"") { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
+         using (var process = System.Diagnostics.Process.Start(startInfo))
+         {
+            process.StandardOutput.ReadToEnd();
+            File.WriteAllText(Path.Combine(Root, "execution.err"), process.StandardError.ReadToEnd());
+            process.WaitForExit();
+            return process.ExitCode;
+         }
       }
 
       public static string Run(string program, string arguments)

@@ -42,7 +42,14 @@ namespace System.Data.SqlServerCe
 
         public override string Database { get { return this.Inner.Database; } }
 
-        public override string DataSource { get { return new DbConnectionStringBuilder { ConnectionString = this.connectionString }["Data Source"] as string; } }
+        public override string DataSource
+        {
+            get
+            {
+                object file;
+                return new DbConnectionStringBuilder { ConnectionString = this.connectionString ?? string.Empty }.TryGetValue("Data Source", out file) ? file as string : null;
+            }
+        }
 
         public override string ServerVersion { get { return this.Inner.ServerVersion; } }
 

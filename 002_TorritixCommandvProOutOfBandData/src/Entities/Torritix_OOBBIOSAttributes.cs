@@ -34,7 +34,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "fk_bios_config_id", Storage = "_Fk_bios_config_id", DbType = "Int NOT NULL")]
+        [Column(Name = "fk_bios_config_id", Storage = "_Fk_bios_config_id", DbType = "Int NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public int Fk_bios_config_id
         {
             get { return this._Fk_bios_config_id; }
@@ -52,7 +52,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "attribute_name", Storage = "_Attribute_name", DbType = "NVarChar(64) NOT NULL", CanBeNull = false)]
+        [Column(Name = "attribute_name", Storage = "_Attribute_name", DbType = "NVarChar(64) NOT NULL", CanBeNull = false, UpdateCheck = UpdateCheck.Never)]
         public string Attribute_name
         {
             get { return this._Attribute_name; }
@@ -65,7 +65,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "attribute_value", Storage = "_Attribute_value", DbType = "NVarChar(64) NOT NULL", CanBeNull = false)]
+        [Column(Name = "attribute_value", Storage = "_Attribute_value", DbType = "NVarChar(64) NOT NULL", CanBeNull = false, UpdateCheck = UpdateCheck.Never)]
         public string Attribute_value
         {
             get { return this._Attribute_value; }

@@ -46,7 +46,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "fk_task_id", Storage = "_Fk_task_id", DbType = "Int NOT NULL")]
+        [Column(Name = "fk_task_id", Storage = "_Fk_task_id", DbType = "Int NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public int Fk_task_id
         {
             get { return this._Fk_task_id; }
@@ -64,7 +64,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "admin_password_set", Storage = "_Admin_password_set", DbType = "TinyInt NOT NULL")]
+        [Column(Name = "admin_password_set", Storage = "_Admin_password_set", DbType = "TinyInt NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public byte Admin_password_set
         {
             get { return this._Admin_password_set; }
@@ -77,7 +77,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "admin_password", Storage = "_Admin_password", DbType = "NVarChar(512)")]
+        [Column(Name = "admin_password", Storage = "_Admin_password", DbType = "NVarChar(512)", UpdateCheck = UpdateCheck.Never)]
         public string Admin_password
         {
             get { return this._Admin_password; }
@@ -90,7 +90,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "admin_password_length_set", Storage = "_Admin_password_length_set", DbType = "TinyInt NOT NULL")]
+        [Column(Name = "admin_password_length_set", Storage = "_Admin_password_length_set", DbType = "TinyInt NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public byte Admin_password_length_set
         {
             get { return this._Admin_password_length_set; }
@@ -103,7 +103,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "admin_password_min", Storage = "_Admin_password_min", DbType = "TinyInt")]
+        [Column(Name = "admin_password_min", Storage = "_Admin_password_min", DbType = "TinyInt", UpdateCheck = UpdateCheck.Never)]
         public byte? Admin_password_min
         {
             get { return this._Admin_password_min; }
@@ -116,7 +116,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "admin_password_max", Storage = "_Admin_password_max", DbType = "TinyInt")]
+        [Column(Name = "admin_password_max", Storage = "_Admin_password_max", DbType = "TinyInt", UpdateCheck = UpdateCheck.Never)]
         public byte? Admin_password_max
         {
             get { return this._Admin_password_max; }
@@ -129,7 +129,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "admin_password_clear", Storage = "_Admin_password_clear", DbType = "TinyInt")]
+        [Column(Name = "admin_password_clear", Storage = "_Admin_password_clear", DbType = "TinyInt", UpdateCheck = UpdateCheck.Never)]
         public byte? Admin_password_clear
         {
             get { return this._Admin_password_clear; }
@@ -142,7 +142,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "system_password_set", Storage = "_System_password_set", DbType = "TinyInt NOT NULL")]
+        [Column(Name = "system_password_set", Storage = "_System_password_set", DbType = "TinyInt NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public byte System_password_set
         {
             get { return this._System_password_set; }
@@ -155,7 +155,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "system_password", Storage = "_System_password", DbType = "NVarChar(512)")]
+        [Column(Name = "system_password", Storage = "_System_password", DbType = "NVarChar(512)", UpdateCheck = UpdateCheck.Never)]
         public string System_password
         {
             get { return this._System_password; }
@@ -168,7 +168,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "system_password_length_set", Storage = "_System_password_length_set", DbType = "TinyInt NOT NULL")]
+        [Column(Name = "system_password_length_set", Storage = "_System_password_length_set", DbType = "TinyInt NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public byte System_password_length_set
         {
             get { return this._System_password_length_set; }
@@ -181,7 +181,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "system_password_min", Storage = "_System_password_min", DbType = "TinyInt")]
+        [Column(Name = "system_password_min", Storage = "_System_password_min", DbType = "TinyInt", UpdateCheck = UpdateCheck.Never)]
         public byte? System_password_min
         {
             get { return this._System_password_min; }
@@ -194,7 +194,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "system_password_max", Storage = "_System_password_max", DbType = "TinyInt")]
+        [Column(Name = "system_password_max", Storage = "_System_password_max", DbType = "TinyInt", UpdateCheck = UpdateCheck.Never)]
         public byte? System_password_max
         {
             get { return this._System_password_max; }
@@ -207,7 +207,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "system_password_clear", Storage = "_System_password_clear", DbType = "TinyInt")]
+        [Column(Name = "system_password_clear", Storage = "_System_password_clear", DbType = "TinyInt", UpdateCheck = UpdateCheck.Never)]
         public byte? System_password_clear
         {
             get { return this._System_password_clear; }
@@ -220,7 +220,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "continue_on_error", Storage = "_Continue_on_error", DbType = "TinyInt NOT NULL")]
+        [Column(Name = "continue_on_error", Storage = "_Continue_on_error", DbType = "TinyInt NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public byte Continue_on_error
         {
             get { return this._Continue_on_error; }
@@ -233,7 +233,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "reboot", Storage = "_Reboot", DbType = "TinyInt NOT NULL")]
+        [Column(Name = "reboot", Storage = "_Reboot", DbType = "TinyInt NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public byte Reboot
         {
             get { return this._Reboot; }

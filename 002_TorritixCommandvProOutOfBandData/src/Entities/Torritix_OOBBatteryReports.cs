@@ -45,7 +45,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "fk_system_id", Storage = "_Fk_system_id", DbType = "Int NOT NULL")]
+        [Column(Name = "fk_system_id", Storage = "_Fk_system_id", DbType = "Int NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public int Fk_system_id
         {
             get { return this._Fk_system_id; }
@@ -63,7 +63,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "last_updated", Storage = "_Last_updated", DbType = "DateTime NOT NULL")]
+        [Column(Name = "last_updated", Storage = "_Last_updated", DbType = "DateTime NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public DateTime Last_updated
         {
             get { return this._Last_updated; }
@@ -76,7 +76,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "device_ID", Storage = "_Device_ID", DbType = "NVarChar(32) NOT NULL", CanBeNull = false)]
+        [Column(Name = "device_ID", Storage = "_Device_ID", DbType = "NVarChar(32) NOT NULL", CanBeNull = false, UpdateCheck = UpdateCheck.Never)]
         public string Device_ID
         {
             get { return this._Device_ID; }
@@ -89,7 +89,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "element_name", Storage = "_Element_name", DbType = "NVarChar(32)")]
+        [Column(Name = "element_name", Storage = "_Element_name", DbType = "NVarChar(32)", UpdateCheck = UpdateCheck.Never)]
         public string Element_name
         {
             get { return this._Element_name; }
@@ -102,7 +102,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "chemistry", Storage = "_Chemistry", DbType = "TinyInt NOT NULL")]
+        [Column(Name = "chemistry", Storage = "_Chemistry", DbType = "TinyInt NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public byte Chemistry
         {
             get { return this._Chemistry; }
@@ -115,7 +115,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "design_capacity", Storage = "_Design_capacity", DbType = "Int NOT NULL")]
+        [Column(Name = "design_capacity", Storage = "_Design_capacity", DbType = "Int NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public int Design_capacity
         {
             get { return this._Design_capacity; }
@@ -128,7 +128,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "full_charge_capacity", Storage = "_Full_charge_capacity", DbType = "Int NOT NULL")]
+        [Column(Name = "full_charge_capacity", Storage = "_Full_charge_capacity", DbType = "Int NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public int Full_charge_capacity
         {
             get { return this._Full_charge_capacity; }
@@ -141,7 +141,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "op_status", Storage = "_Op_status", DbType = "TinyInt NOT NULL")]
+        [Column(Name = "op_status", Storage = "_Op_status", DbType = "TinyInt NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public byte Op_status
         {
             get { return this._Op_status; }
@@ -154,7 +154,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "health_state", Storage = "_Health_state", DbType = "TinyInt NOT NULL")]
+        [Column(Name = "health_state", Storage = "_Health_state", DbType = "TinyInt NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public byte Health_state
         {
             get { return this._Health_state; }
@@ -167,7 +167,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "enabled_state", Storage = "_Enabled_state", DbType = "TinyInt NOT NULL")]
+        [Column(Name = "enabled_state", Storage = "_Enabled_state", DbType = "TinyInt NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public byte Enabled_state
         {
             get { return this._Enabled_state; }
@@ -180,7 +180,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "requested_state", Storage = "_Requested_state", DbType = "TinyInt NOT NULL")]
+        [Column(Name = "requested_state", Storage = "_Requested_state", DbType = "TinyInt NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public byte Requested_state
         {
             get { return this._Requested_state; }
@@ -193,7 +193,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "battery_status", Storage = "_Battery_status", DbType = "TinyInt NOT NULL")]
+        [Column(Name = "battery_status", Storage = "_Battery_status", DbType = "TinyInt NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public byte Battery_status
         {
             get { return this._Battery_status; }
@@ -206,7 +206,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "charging_status", Storage = "_Charging_status", DbType = "TinyInt NOT NULL")]
+        [Column(Name = "charging_status", Storage = "_Charging_status", DbType = "TinyInt NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public byte Charging_status
         {
             get { return this._Charging_status; }
@@ -219,7 +219,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "charge_remaining", Storage = "_Charge_remaining", DbType = "TinyInt NOT NULL")]
+        [Column(Name = "charge_remaining", Storage = "_Charge_remaining", DbType = "TinyInt NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public byte Charge_remaining
         {
             get { return this._Charge_remaining; }

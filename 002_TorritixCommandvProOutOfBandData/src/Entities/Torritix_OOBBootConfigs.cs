@@ -37,7 +37,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "fk_task_id", Storage = "_Fk_task_id", DbType = "Int NOT NULL")]
+        [Column(Name = "fk_task_id", Storage = "_Fk_task_id", DbType = "Int NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public int Fk_task_id
         {
             get { return this._Fk_task_id; }
@@ -55,7 +55,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "persistence", Storage = "_Persistence", DbType = "TinyInt NOT NULL")]
+        [Column(Name = "persistence", Storage = "_Persistence", DbType = "TinyInt NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public byte Persistence
         {
             get { return this._Persistence; }
@@ -68,7 +68,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "continue_on_error", Storage = "_Continue_on_error", DbType = "TinyInt NOT NULL")]
+        [Column(Name = "continue_on_error", Storage = "_Continue_on_error", DbType = "TinyInt NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public byte Continue_on_error
         {
             get { return this._Continue_on_error; }
@@ -81,7 +81,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "reboot", Storage = "_Reboot", DbType = "TinyInt NOT NULL")]
+        [Column(Name = "reboot", Storage = "_Reboot", DbType = "TinyInt NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public byte Reboot
         {
             get { return this._Reboot; }

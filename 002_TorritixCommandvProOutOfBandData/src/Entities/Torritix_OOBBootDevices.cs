@@ -34,7 +34,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "fk_boot_config_id", Storage = "_Fk_boot_config_id", DbType = "Int NOT NULL")]
+        [Column(Name = "fk_boot_config_id", Storage = "_Fk_boot_config_id", DbType = "Int NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public int Fk_boot_config_id
         {
             get { return this._Fk_boot_config_id; }
@@ -52,7 +52,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "boot_device", Storage = "_Boot_device", DbType = "TinyInt NOT NULL")]
+        [Column(Name = "boot_device", Storage = "_Boot_device", DbType = "TinyInt NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public byte Boot_device
         {
             get { return this._Boot_device; }
@@ -65,7 +65,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "boot_order", Storage = "_Boot_order", DbType = "TinyInt NOT NULL")]
+        [Column(Name = "boot_order", Storage = "_Boot_order", DbType = "TinyInt NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public byte Boot_order
         {
             get { return this._Boot_order; }

@@ -38,7 +38,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "fk_task_id", Storage = "_Fk_task_id", DbType = "Int NOT NULL")]
+        [Column(Name = "fk_task_id", Storage = "_Fk_task_id", DbType = "Int NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public int Fk_task_id
         {
             get { return this._Fk_task_id; }
@@ -56,7 +56,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "fk_system_id", Storage = "_Fk_system_id", DbType = "Int NOT NULL")]
+        [Column(Name = "fk_system_id", Storage = "_Fk_system_id", DbType = "Int NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public int Fk_system_id
         {
             get { return this._Fk_system_id; }
@@ -74,7 +74,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "result_code", Storage = "_Result_code", DbType = "Int NOT NULL")]
+        [Column(Name = "result_code", Storage = "_Result_code", DbType = "Int NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public int Result_code
         {
             get { return this._Result_code; }
@@ -87,7 +87,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "result_description", Storage = "_Result_description", DbType = "NVarChar(256)")]
+        [Column(Name = "result_description", Storage = "_Result_description", DbType = "NVarChar(256)", UpdateCheck = UpdateCheck.Never)]
         public string Result_description
         {
             get { return this._Result_description; }
@@ -100,7 +100,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "result_unavailable_attributes", Storage = "_Result_unavailable_attributes", DbType = "NVarChar(256)")]
+        [Column(Name = "result_unavailable_attributes", Storage = "_Result_unavailable_attributes", DbType = "NVarChar(256)", UpdateCheck = UpdateCheck.Never)]
         public string Result_unavailable_attributes
         {
             get { return this._Result_unavailable_attributes; }

@@ -33,7 +33,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "username", Storage = "_Username", DbType = "NVarChar(64)")]
+        [Column(Name = "username", Storage = "_Username", DbType = "NVarChar(64)", UpdateCheck = UpdateCheck.Never)]
         public string Username
         {
             get { return this._Username; }
@@ -46,7 +46,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "password", Storage = "_Password", DbType = "NVarChar(512)")]
+        [Column(Name = "password", Storage = "_Password", DbType = "NVarChar(512)", UpdateCheck = UpdateCheck.Never)]
         public string Password
         {
             get { return this._Password; }
@@ -59,7 +59,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "win_username", Storage = "_Win_username", DbType = "NVarChar(64)")]
+        [Column(Name = "win_username", Storage = "_Win_username", DbType = "NVarChar(64)", UpdateCheck = UpdateCheck.Never)]
         public string Win_username
         {
             get { return this._Win_username; }
@@ -72,7 +72,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "win_password", Storage = "_Win_password", DbType = "NVarChar(512)")]
+        [Column(Name = "win_password", Storage = "_Win_password", DbType = "NVarChar(512)", UpdateCheck = UpdateCheck.Never)]
         public string Win_password
         {
             get { return this._Win_password; }

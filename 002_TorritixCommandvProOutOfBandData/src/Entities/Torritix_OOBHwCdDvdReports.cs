@@ -34,7 +34,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "fk_system_id", Storage = "_Fk_system_id", DbType = "Int NOT NULL")]
+        [Column(Name = "fk_system_id", Storage = "_Fk_system_id", DbType = "Int NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public int Fk_system_id
         {
             get { return this._Fk_system_id; }
@@ -52,7 +52,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "last_updated", Storage = "_Last_updated", DbType = "DateTime NOT NULL")]
+        [Column(Name = "last_updated", Storage = "_Last_updated", DbType = "DateTime NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public DateTime Last_updated
         {
             get { return this._Last_updated; }
@@ -65,7 +65,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "cddvd_model", Storage = "_Cddvd_model", DbType = "NVarChar(64) NOT NULL", CanBeNull = false)]
+        [Column(Name = "cddvd_model", Storage = "_Cddvd_model", DbType = "NVarChar(64) NOT NULL", CanBeNull = false, UpdateCheck = UpdateCheck.Never)]
         public string Cddvd_model
         {
             get { return this._Cddvd_model; }

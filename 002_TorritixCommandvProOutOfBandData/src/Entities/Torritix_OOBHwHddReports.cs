@@ -35,7 +35,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "fk_system_id", Storage = "_Fk_system_id", DbType = "Int NOT NULL")]
+        [Column(Name = "fk_system_id", Storage = "_Fk_system_id", DbType = "Int NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public int Fk_system_id
         {
             get { return this._Fk_system_id; }
@@ -53,7 +53,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "last_updated", Storage = "_Last_updated", DbType = "DateTime NOT NULL")]
+        [Column(Name = "last_updated", Storage = "_Last_updated", DbType = "DateTime NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public DateTime Last_updated
         {
             get { return this._Last_updated; }
@@ -66,7 +66,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "hdd_model", Storage = "_Hdd_model", DbType = "NVarChar(64) NOT NULL", CanBeNull = false)]
+        [Column(Name = "hdd_model", Storage = "_Hdd_model", DbType = "NVarChar(64) NOT NULL", CanBeNull = false, UpdateCheck = UpdateCheck.Never)]
         public string Hdd_model
         {
             get { return this._Hdd_model; }
@@ -79,7 +79,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "hdd_size", Storage = "_Hdd_size", DbType = "Int NOT NULL")]
+        [Column(Name = "hdd_size", Storage = "_Hdd_size", DbType = "Int NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public int Hdd_size
         {
             get { return this._Hdd_size; }

@@ -36,7 +36,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "fk_system_id", Storage = "_Fk_system_id", DbType = "Int NOT NULL")]
+        [Column(Name = "fk_system_id", Storage = "_Fk_system_id", DbType = "Int NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public int Fk_system_id
         {
             get { return this._Fk_system_id; }
@@ -54,7 +54,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "last_updated", Storage = "_Last_updated", DbType = "DateTime NOT NULL")]
+        [Column(Name = "last_updated", Storage = "_Last_updated", DbType = "DateTime NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public DateTime Last_updated
         {
             get { return this._Last_updated; }
@@ -67,7 +67,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "memory_size", Storage = "_Memory_size", DbType = "Int NOT NULL")]
+        [Column(Name = "memory_size", Storage = "_Memory_size", DbType = "Int NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public int Memory_size
         {
             get { return this._Memory_size; }
@@ -80,7 +80,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "memory_speed", Storage = "_Memory_speed", DbType = "Int NOT NULL")]
+        [Column(Name = "memory_speed", Storage = "_Memory_speed", DbType = "Int NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public int Memory_speed
         {
             get { return this._Memory_speed; }
@@ -93,7 +93,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "memory_type", Storage = "_Memory_type", DbType = "TinyInt NOT NULL")]
+        [Column(Name = "memory_type", Storage = "_Memory_type", DbType = "TinyInt NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public byte Memory_type
         {
             get { return this._Memory_type; }

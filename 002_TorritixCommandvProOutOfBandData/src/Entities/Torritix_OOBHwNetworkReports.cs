@@ -38,7 +38,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "fk_system_id", Storage = "_Fk_system_id", DbType = "Int NOT NULL")]
+        [Column(Name = "fk_system_id", Storage = "_Fk_system_id", DbType = "Int NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public int Fk_system_id
         {
             get { return this._Fk_system_id; }
@@ -56,7 +56,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "last_updated", Storage = "_Last_updated", DbType = "DateTime NOT NULL")]
+        [Column(Name = "last_updated", Storage = "_Last_updated", DbType = "DateTime NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public DateTime Last_updated
         {
             get { return this._Last_updated; }
@@ -69,7 +69,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "device_id", Storage = "_Device_id", DbType = "NVarChar(64) NOT NULL", CanBeNull = false)]
+        [Column(Name = "device_id", Storage = "_Device_id", DbType = "NVarChar(64) NOT NULL", CanBeNull = false, UpdateCheck = UpdateCheck.Never)]
         public string Device_id
         {
             get { return this._Device_id; }
@@ -82,7 +82,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "link_technology", Storage = "_Link_technology", DbType = "TinyInt NOT NULL")]
+        [Column(Name = "link_technology", Storage = "_Link_technology", DbType = "TinyInt NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public byte Link_technology
         {
             get { return this._Link_technology; }
@@ -95,7 +95,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "max_speed", Storage = "_Max_speed", DbType = "Int NOT NULL")]
+        [Column(Name = "max_speed", Storage = "_Max_speed", DbType = "Int NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public int Max_speed
         {
             get { return this._Max_speed; }
@@ -108,7 +108,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "mac_address", Storage = "_Mac_address", DbType = "NVarChar(32) NOT NULL", CanBeNull = false)]
+        [Column(Name = "mac_address", Storage = "_Mac_address", DbType = "NVarChar(32) NOT NULL", CanBeNull = false, UpdateCheck = UpdateCheck.Never)]
         public string Mac_address
         {
             get { return this._Mac_address; }
@@ -121,7 +121,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "ip_address", Storage = "_Ip_address", DbType = "NVarChar(64) NOT NULL", CanBeNull = false)]
+        [Column(Name = "ip_address", Storage = "_Ip_address", DbType = "NVarChar(64) NOT NULL", CanBeNull = false, UpdateCheck = UpdateCheck.Never)]
         public string Ip_address
         {
             get { return this._Ip_address; }

@@ -35,7 +35,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "fk_system_id", Storage = "_Fk_system_id", DbType = "Int NOT NULL")]
+        [Column(Name = "fk_system_id", Storage = "_Fk_system_id", DbType = "Int NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public int Fk_system_id
         {
             get { return this._Fk_system_id; }
@@ -53,7 +53,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "last_updated", Storage = "_Last_updated", DbType = "DateTime NOT NULL")]
+        [Column(Name = "last_updated", Storage = "_Last_updated", DbType = "DateTime NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public DateTime Last_updated
         {
             get { return this._Last_updated; }
@@ -66,7 +66,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "processor_type", Storage = "_Processor_type", DbType = "SmallInt NOT NULL")]
+        [Column(Name = "processor_type", Storage = "_Processor_type", DbType = "SmallInt NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public short Processor_type
         {
             get { return this._Processor_type; }
@@ -79,7 +79,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "processor_speed", Storage = "_Processor_speed", DbType = "Int NOT NULL")]
+        [Column(Name = "processor_speed", Storage = "_Processor_speed", DbType = "Int NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public int Processor_speed
         {
             get { return this._Processor_speed; }

@@ -34,7 +34,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "fk_task_id", Storage = "_Fk_task_id", DbType = "Int NOT NULL")]
+        [Column(Name = "fk_task_id", Storage = "_Fk_task_id", DbType = "Int NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public int Fk_task_id
         {
             get { return this._Fk_task_id; }
@@ -52,7 +52,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "desktop_power_pkg", Storage = "_Desktop_power_pkg", DbType = "TinyInt")]
+        [Column(Name = "desktop_power_pkg", Storage = "_Desktop_power_pkg", DbType = "TinyInt", UpdateCheck = UpdateCheck.Never)]
         public byte? Desktop_power_pkg
         {
             get { return this._Desktop_power_pkg; }
@@ -65,7 +65,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "mobile_power_pkg", Storage = "_Mobile_power_pkg", DbType = "TinyInt")]
+        [Column(Name = "mobile_power_pkg", Storage = "_Mobile_power_pkg", DbType = "TinyInt", UpdateCheck = UpdateCheck.Never)]
         public byte? Mobile_power_pkg
         {
             get { return this._Mobile_power_pkg; }

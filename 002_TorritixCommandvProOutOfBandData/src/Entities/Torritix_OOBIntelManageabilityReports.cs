@@ -40,7 +40,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "fk_system_id", Storage = "_Fk_system_id", DbType = "Int NOT NULL")]
+        [Column(Name = "fk_system_id", Storage = "_Fk_system_id", DbType = "Int NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public int Fk_system_id
         {
             get { return this._Fk_system_id; }
@@ -58,7 +58,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "last_updated", Storage = "_Last_updated", DbType = "DateTime NOT NULL")]
+        [Column(Name = "last_updated", Storage = "_Last_updated", DbType = "DateTime NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public DateTime Last_updated
         {
             get { return this._Last_updated; }
@@ -71,7 +71,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "management_type", Storage = "_Management_type", DbType = "TinyInt NOT NULL")]
+        [Column(Name = "management_type", Storage = "_Management_type", DbType = "TinyInt NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public byte Management_type
         {
             get { return this._Management_type; }
@@ -84,7 +84,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "user_consent", Storage = "_User_consent", DbType = "TinyInt NOT NULL")]
+        [Column(Name = "user_consent", Storage = "_User_consent", DbType = "TinyInt NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public byte User_consent
         {
             get { return this._User_consent; }
@@ -97,7 +97,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "user_consent_timeout", Storage = "_User_consent_timeout", DbType = "SmallInt NOT NULL")]
+        [Column(Name = "user_consent_timeout", Storage = "_User_consent_timeout", DbType = "SmallInt NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public short User_consent_timeout
         {
             get { return this._User_consent_timeout; }
@@ -110,7 +110,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "kvm_enabled", Storage = "_Kvm_enabled", DbType = "TinyInt NOT NULL")]
+        [Column(Name = "kvm_enabled", Storage = "_Kvm_enabled", DbType = "TinyInt NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public byte Kvm_enabled
         {
             get { return this._Kvm_enabled; }
@@ -123,7 +123,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "sol_enabled", Storage = "_Sol_enabled", DbType = "TinyInt NOT NULL")]
+        [Column(Name = "sol_enabled", Storage = "_Sol_enabled", DbType = "TinyInt NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public byte Sol_enabled
         {
             get { return this._Sol_enabled; }
@@ -136,7 +136,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "ider_enabled", Storage = "_Ider_enabled", DbType = "TinyInt NOT NULL")]
+        [Column(Name = "ider_enabled", Storage = "_Ider_enabled", DbType = "TinyInt NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public byte Ider_enabled
         {
             get { return this._Ider_enabled; }
@@ -149,7 +149,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "power_package", Storage = "_Power_package", DbType = "TinyInt NOT NULL")]
+        [Column(Name = "power_package", Storage = "_Power_package", DbType = "TinyInt NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public byte Power_package
         {
             get { return this._Power_package; }

@@ -33,7 +33,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "default_video_screen", Storage = "_Default_video_screen", DbType = "TinyInt NOT NULL")]
+        [Column(Name = "default_video_screen", Storage = "_Default_video_screen", DbType = "TinyInt NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public byte Default_video_screen
         {
             get { return this._Default_video_screen; }
@@ -46,7 +46,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "user_consent", Storage = "_User_consent", DbType = "TinyInt NOT NULL")]
+        [Column(Name = "user_consent", Storage = "_User_consent", DbType = "TinyInt NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public byte User_consent
         {
             get { return this._User_consent; }
@@ -59,7 +59,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "user_consent_timeout", Storage = "_User_consent_timeout", DbType = "SmallInt NOT NULL")]
+        [Column(Name = "user_consent_timeout", Storage = "_User_consent_timeout", DbType = "SmallInt NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public short User_consent_timeout
         {
             get { return this._User_consent_timeout; }
@@ -72,7 +72,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "session_timeout", Storage = "_Session_timeout", DbType = "SmallInt NOT NULL")]
+        [Column(Name = "session_timeout", Storage = "_Session_timeout", DbType = "SmallInt NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public short Session_timeout
         {
             get { return this._Session_timeout; }

@@ -33,7 +33,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "fk_task_id", Storage = "_Fk_task_id", DbType = "Int NOT NULL")]
+        [Column(Name = "fk_task_id", Storage = "_Fk_task_id", DbType = "Int NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public int Fk_task_id
         {
             get { return this._Fk_task_id; }
@@ -51,7 +51,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "power_command", Storage = "_Power_command", DbType = "TinyInt NOT NULL")]
+        [Column(Name = "power_command", Storage = "_Power_command", DbType = "TinyInt NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public byte Power_command
         {
             get { return this._Power_command; }

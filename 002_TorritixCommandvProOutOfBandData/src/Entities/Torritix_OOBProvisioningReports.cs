@@ -44,7 +44,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "fk_system_id", Storage = "_Fk_system_id", DbType = "Int NOT NULL")]
+        [Column(Name = "fk_system_id", Storage = "_Fk_system_id", DbType = "Int NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public int Fk_system_id
         {
             get { return this._Fk_system_id; }
@@ -62,7 +62,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "last_updated", Storage = "_Last_updated", DbType = "DateTime NOT NULL")]
+        [Column(Name = "last_updated", Storage = "_Last_updated", DbType = "DateTime NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public DateTime Last_updated
         {
             get { return this._Last_updated; }
@@ -75,7 +75,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "mode", Storage = "_Mode", DbType = "TinyInt")]
+        [Column(Name = "mode", Storage = "_Mode", DbType = "TinyInt", UpdateCheck = UpdateCheck.Never)]
         public byte? Mode
         {
             get { return this._Mode; }
@@ -88,7 +88,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "ip_address", Storage = "_Ip_address", DbType = "NVarChar(64)")]
+        [Column(Name = "ip_address", Storage = "_Ip_address", DbType = "NVarChar(64)", UpdateCheck = UpdateCheck.Never)]
         public string Ip_address
         {
             get { return this._Ip_address; }
@@ -101,7 +101,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "fqdn", Storage = "_Fqdn", DbType = "NVarChar(256)")]
+        [Column(Name = "fqdn", Storage = "_Fqdn", DbType = "NVarChar(256)", UpdateCheck = UpdateCheck.Never)]
         public string Fqdn
         {
             get { return this._Fqdn; }
@@ -114,7 +114,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "prov_date", Storage = "_Prov_date", DbType = "DateTime")]
+        [Column(Name = "prov_date", Storage = "_Prov_date", DbType = "DateTime", UpdateCheck = UpdateCheck.Never)]
         public DateTime? Prov_date
         {
             get { return this._Prov_date; }
@@ -127,7 +127,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "dns", Storage = "_Dns", DbType = "TinyInt")]
+        [Column(Name = "dns", Storage = "_Dns", DbType = "TinyInt", UpdateCheck = UpdateCheck.Never)]
         public byte? Dns
         {
             get { return this._Dns; }
@@ -140,7 +140,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "host_initiated", Storage = "_Host_initiated", DbType = "TinyInt")]
+        [Column(Name = "host_initiated", Storage = "_Host_initiated", DbType = "TinyInt", UpdateCheck = UpdateCheck.Never)]
         public byte? Host_initiated
         {
             get { return this._Host_initiated; }
@@ -153,7 +153,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "hash_data", Storage = "_Hash_data", DbType = "NVarChar(256)")]
+        [Column(Name = "hash_data", Storage = "_Hash_data", DbType = "NVarChar(256)", UpdateCheck = UpdateCheck.Never)]
         public string Hash_data
         {
             get { return this._Hash_data; }
@@ -166,7 +166,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "hash_algorithm", Storage = "_Hash_algorithm", DbType = "TinyInt")]
+        [Column(Name = "hash_algorithm", Storage = "_Hash_algorithm", DbType = "TinyInt", UpdateCheck = UpdateCheck.Never)]
         public byte? Hash_algorithm
         {
             get { return this._Hash_algorithm; }
@@ -179,7 +179,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "is_default", Storage = "_Is_default", DbType = "TinyInt")]
+        [Column(Name = "is_default", Storage = "_Is_default", DbType = "TinyInt", UpdateCheck = UpdateCheck.Never)]
         public byte? Is_default
         {
             get { return this._Is_default; }
@@ -192,7 +192,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "ca_serial_number", Storage = "_Ca_serial_number", DbType = "NVarChar(256)")]
+        [Column(Name = "ca_serial_number", Storage = "_Ca_serial_number", DbType = "NVarChar(256)", UpdateCheck = UpdateCheck.Never)]
         public string Ca_serial_number
         {
             get { return this._Ca_serial_number; }
@@ -205,7 +205,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "time_validity_pass", Storage = "_Time_validity_pass", DbType = "TinyInt")]
+        [Column(Name = "time_validity_pass", Storage = "_Time_validity_pass", DbType = "TinyInt", UpdateCheck = UpdateCheck.Never)]
         public byte? Time_validity_pass
         {
             get { return this._Time_validity_pass; }

@@ -59,7 +59,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "network_address", Storage = "_Network_address", DbType = "NVarChar(256) NOT NULL", CanBeNull = false)]
+        [Column(Name = "network_address", Storage = "_Network_address", DbType = "NVarChar(256) NOT NULL", CanBeNull = false, UpdateCheck = UpdateCheck.Never)]
         public string Network_address
         {
             get { return this._Network_address; }
@@ -72,7 +72,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "last_updated", Storage = "_Last_updated", DbType = "DateTime NOT NULL")]
+        [Column(Name = "last_updated", Storage = "_Last_updated", DbType = "DateTime NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public DateTime Last_updated
         {
             get { return this._Last_updated; }
@@ -85,7 +85,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "initialized", Storage = "_Initialized", DbType = "TinyInt")]
+        [Column(Name = "initialized", Storage = "_Initialized", DbType = "TinyInt", UpdateCheck = UpdateCheck.Never)]
         public byte? Initialized
         {
             get { return this._Initialized; }
@@ -98,7 +98,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "service_tag", Storage = "_Service_tag", DbType = "NVarChar(32)")]
+        [Column(Name = "service_tag", Storage = "_Service_tag", DbType = "NVarChar(32)", UpdateCheck = UpdateCheck.Never)]
         public string Service_tag
         {
             get { return this._Service_tag; }
@@ -111,7 +111,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "asset_tag", Storage = "_Asset_tag", DbType = "NVarChar(64)")]
+        [Column(Name = "asset_tag", Storage = "_Asset_tag", DbType = "NVarChar(64)", UpdateCheck = UpdateCheck.Never)]
         public string Asset_tag
         {
             get { return this._Asset_tag; }
@@ -124,7 +124,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "host", Storage = "_Host", DbType = "NVarChar(32)")]
+        [Column(Name = "host", Storage = "_Host", DbType = "NVarChar(32)", UpdateCheck = UpdateCheck.Never)]
         public string Host
         {
             get { return this._Host; }
@@ -137,7 +137,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "domain", Storage = "_Domain", DbType = "NVarChar(64)")]
+        [Column(Name = "domain", Storage = "_Domain", DbType = "NVarChar(64)", UpdateCheck = UpdateCheck.Never)]
         public string Domain
         {
             get { return this._Domain; }
@@ -150,7 +150,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "fw_version", Storage = "_Fw_version", DbType = "NVarChar(32)")]
+        [Column(Name = "fw_version", Storage = "_Fw_version", DbType = "NVarChar(32)", UpdateCheck = UpdateCheck.Never)]
         public string Fw_version
         {
             get { return this._Fw_version; }
@@ -163,7 +163,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "bios_version", Storage = "_Bios_version", DbType = "NVarChar(32)")]
+        [Column(Name = "bios_version", Storage = "_Bios_version", DbType = "NVarChar(32)", UpdateCheck = UpdateCheck.Never)]
         public string Bios_version
         {
             get { return this._Bios_version; }
@@ -176,7 +176,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "machine_model", Storage = "_Machine_model", DbType = "NVarChar(64)")]
+        [Column(Name = "machine_model", Storage = "_Machine_model", DbType = "NVarChar(64)", UpdateCheck = UpdateCheck.Never)]
         public string Machine_model
         {
             get { return this._Machine_model; }
@@ -189,7 +189,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "machine_type", Storage = "_Machine_type", DbType = "TinyInt")]
+        [Column(Name = "machine_type", Storage = "_Machine_type", DbType = "TinyInt", UpdateCheck = UpdateCheck.Never)]
         public byte? Machine_type
         {
             get { return this._Machine_type; }
@@ -202,7 +202,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "os_name", Storage = "_Os_name", DbType = "NVarChar(256)")]
+        [Column(Name = "os_name", Storage = "_Os_name", DbType = "NVarChar(256)", UpdateCheck = UpdateCheck.Never)]
         public string Os_name
         {
             get { return this._Os_name; }

@@ -48,7 +48,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "type", Storage = "_Type", DbType = "TinyInt NOT NULL")]
+        [Column(Name = "type", Storage = "_Type", DbType = "TinyInt NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public byte Type
         {
             get { return this._Type; }
@@ -61,7 +61,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "description", Storage = "_Description", DbType = "NVarChar(64) NOT NULL", CanBeNull = false)]
+        [Column(Name = "description", Storage = "_Description", DbType = "NVarChar(64) NOT NULL", CanBeNull = false, UpdateCheck = UpdateCheck.Never)]
         public string Description
         {
             get { return this._Description; }
@@ -74,7 +74,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "client_name", Storage = "_Client_name", DbType = "NVarChar(64)")]
+        [Column(Name = "client_name", Storage = "_Client_name", DbType = "NVarChar(64)", UpdateCheck = UpdateCheck.Never)]
         public string Client_name
         {
             get { return this._Client_name; }
@@ -87,7 +87,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "scheduled_time", Storage = "_Scheduled_time", DbType = "DateTime NOT NULL")]
+        [Column(Name = "scheduled_time", Storage = "_Scheduled_time", DbType = "DateTime NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public DateTime Scheduled_time
         {
             get { return this._Scheduled_time; }
@@ -100,7 +100,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "run_now", Storage = "_Run_now", DbType = "TinyInt")]
+        [Column(Name = "run_now", Storage = "_Run_now", DbType = "TinyInt", UpdateCheck = UpdateCheck.Never)]
         public byte? Run_now
         {
             get { return this._Run_now; }
@@ -113,7 +113,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "execution_time", Storage = "_Execution_time", DbType = "Int")]
+        [Column(Name = "execution_time", Storage = "_Execution_time", DbType = "Int", UpdateCheck = UpdateCheck.Never)]
         public int? Execution_time
         {
             get { return this._Execution_time; }
@@ -126,7 +126,7 @@ namespace Torritix.Command.vProOutOfBand.Data
             }
         }
 
-        [Column(Name = "status", Storage = "_Status", DbType = "TinyInt NOT NULL")]
+        [Column(Name = "status", Storage = "_Status", DbType = "TinyInt NOT NULL", UpdateCheck = UpdateCheck.Never)]
         public byte Status
         {
             get { return this._Status; }

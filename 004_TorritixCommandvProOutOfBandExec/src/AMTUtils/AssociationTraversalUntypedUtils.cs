@@ -5,7 +5,6 @@ using System.Text.RegularExpressions;
 using Torritix.CommonFramework.Logging;
 using Intel.Manageability.Cim;
 using Intel.Manageability.Cim.Untyped;
-using Intel.Manageability.Exceptions;
 using Intel.Manageability.WSManagement;
 
 namespace Torritix.Command.vProOutOfBand.Execution.AMTUtils

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Data.SqlTypes;
 using System.Linq;
-using System.Management.Automation;
-using System.Management.Automation.Runspaces;
 using System.Security.AccessControl;
 using System.Security.Principal;
 using System.Threading;
@@ -12,18 +10,11 @@ using Torritix.CommonFramework.Logging;
 using Torritix.Command.vProOutOfBand.Data.Settings.Connection;
 using Torritix.Command.vProOutOfBand.Data.Tasks;
 using Torritix.Command.vProOutOfBand.Execution.AMTUtils;
-using Torritix.Command.vProOutOfBand.Execution.Connectors;
 using Torritix.Command.vProOutOfBand.Execution.Properties;
 using Torritix.Command.vProOutOfBand.Defs;
-using Torritix.Command.vProOutOfBand.Data.Sensors;
-using Torritix.Command.vProOutOfBand.Server.Connectors;
-using Torritix.Wsman;
 using Intel.Manageability.WSManagement;
-using Intel.Manageability.WSManagement.Exceptions;
-using Intel.Manageability.WSManagement.Messages.SoapFaults;
 using Intel.Manageability.Cim;
 using Intel.Manageability.Cim.Typed;
-using Intel.Manageability.Messages;
 
 namespace Torritix.Command.vProOutOfBand.Execution.Executor
 {

@@ -3,20 +3,16 @@ using Torritix.Command.vProOutOfBand.Data.Settings.Connection;
 using Torritix.Command.vProOutOfBand.Data.Tasks;
 using Torritix.Command.vProOutOfBand.Defs;
 using Torritix.Command.vProOutOfBand.Execution.AMTUtils;
-using Torritix.Command.vProOutOfBand.Execution.DCIMEnum;
 using Torritix.Command.vProOutOfBand.Execution.Properties;
-using Torritix.Command.vProOutOfBand.Execution.SCIMEnum;
 using Torritix.CommonFramework.Logging;
 using Intel.Manageability;
 using Intel.Manageability.Cim;
 using Intel.Manageability.Cim.Untyped;
 using Intel.Manageability.WSManagement;
-using Intel.Wsman.Scripting;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using System.Management.Automation;
 
 
 namespace Torritix.Command.vProOutOfBand.Execution.Executor
@@ -37,7 +33,6 @@ namespace Torritix.Command.vProOutOfBand.Execution.Executor
         private CimObjectReferencePair bootSettingData;
 
         private Collection<CimObjectReferencePair> orderedComponents;
-        private string firmwareVersion;
         /// <summary>
         /// Configure the device's boot parameters.
         /// </summary>

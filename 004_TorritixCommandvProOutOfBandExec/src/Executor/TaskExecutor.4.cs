@@ -8,13 +8,11 @@ using Torritix.Command.vProOutOfBand.Data.Settings.Connection;
 using Torritix.Command.vProOutOfBand.Data.Tasks;
 using Torritix.Command.vProOutOfBand.Execution.AMTUtils;
 using Torritix.Command.vProOutOfBand.Execution.Properties;
-using Torritix.Command.vProOutOfBand.Execution.Scripting;
 using Intel.Manageability.Cim;
 using Intel.Manageability.Cim.Typed;
 using Intel.Manageability.Cim.Untyped;
 using Intel.Manageability.WSManagement;
 using Intel.Management.Wsman;
-using ConnectionTypes = Torritix.Command.vProOutOfBand.Data.Settings.Connection.ConnectionTypes;
 
 namespace Torritix.Command.vProOutOfBand.Execution.Executor
 {

@@ -6,17 +6,10 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Management;
 using Intel.Manageability.WSManagement;
-using Torritix.CommonFramework.FileSystem;
 using Torritix.CommonFramework.Logging;
-using Torritix.CommonFramework.ModelExtensions;
-using Torritix.CommonFramework.Security;
-using Torritix.CommonFramework.Validation;
 using Torritix.Command.vProOutOfBand.Data.Settings.Connection;
 using Torritix.Command.vProOutOfBand.Data.Tasks;
-using Torritix.Command.vProOutOfBand.Data.Media;
-using Torritix.Command.vProOutOfBand.Data.OutOfBand;
 using Torritix.Command.vProOutOfBand.Defs;
-using Torritix.Command.vProOutOfBand.Execution.DeviceModel;
 using Torritix.Command.vProOutOfBand.Execution.Properties;
 
 namespace Torritix.Command.vProOutOfBand.Execution.Executor

@@ -1,14 +1,11 @@
 using System;
 using System.Collections.Generic;
-using Torritix.Command.vProOutOfBand.Data.Constants;
-using Torritix.Command.vProOutOfBand.Data.Schema;
 using Torritix.Command.vProOutOfBand.Execution.AMTUtils;
 using Torritix.Command.vProOutOfBand.Data.Settings.Connection;
 using Torritix.Command.vProOutOfBand.Data.Tasks;
 using Torritix.CommonFramework.Logging;
 using Intel.Manageability;
 using Intel.Manageability.Cim.Untyped;
-using Intel.Manageability.Exceptions;
 using Intel.Manageability.WSManagement;
 using ResultDescription = Torritix.Command.vProOutOfBand.Execution.Properties.ResultDescription;
 using Intel.Manageability.Cim;
@@ -51,12 +48,51 @@ namespace Torritix.Command.vProOutOfBand.Execution.Executor
             NoReboot = 0,
             RebootToOS = 1,
             RebootToBIOS = 2,
-            RebootToDiagnostics = 3
+            RebootToDiagnostics = 3,
+            RegularReboot = RebootToOS
         }
 
         private static string INTEL_AMT = "Intel(r) AMT";
         private static string MANAGEABILITY_STANDARD = "Intel(r) Std. Mgt. Subsystem";
         private static string MANAGEABILITY_AMT = "Intel(r) AMT Subsystem";
+
+        private const string INSTANCE_MANAGED_SYSTEM = "ManagedSystem";
+        private const string UNAUTHORIZED_ERROR = "401";
+        private const string ASSET_TAG_DEFAULT = "CIM_Chassis";
+
+        // CIM_BIOSAttribute properties
+        private const string BIOS_ATTRIBUTE_NAME = "AttributeName";
+        private const string BIOS_CURRENT_VALUE = "CurrentValue";
+        private const string BIOS_PENDING_VALUE = "PendingValue";
+        private const string BIOS_IS_SET = "IsSet";
+
+        // BIOS attributes
+        private const string BIOS_ADMIN_PASSWORD = "AdminPassword";
+        private const string BIOS_ADMIN_PASSWORD_MIN = "AdminPasswordMinLength";
+        private const string BIOS_ADMIN_PASSWORD_MAX = "AdminPasswordMaxLength";
+        private const string BIOS_SYSTEM_PASSWORD = "SystemPassword";
+        private const string BIOS_SYSTEM_PASSWORD_MIN = "SystemPasswordMinLength";
+        private const string BIOS_SYSTEM_PASSWORD_MAX = "SystemPasswordMaxLength";
+        private const int BIOS_PASSWORD_DEFAULT_MAX_LENGTH = 32;
+        private const string BIOS_CONFIGURATIONS = "BIOSConfigurationMechanism";
+        private const string BIOS_WIPE_HDD = "RemoteWipe";
+        private const string BIOS_WIPE_HDD_ARMED = "Armed";
+        private const string BIOS_WIPE_HDD_UNARMED = "Unarmed";
+
+        // Local Manageability Service, through which AMT reaches the operating system
+        private const string LMS_SERVICE_NAME = "LMS";
+        private const string SERVICE_STATE_RUNNING = "Running";
+        private const string SERVICE_STATUS_OK = "OK";
+
+        // CIM_PhysicalPackage.PackageType of a disk or tape drive
+        private const ushort STORAGE_MEDIA_PACKAGE_TYPE = 15;
+        private const string MEDIA_DEVICE_DVD = "DVD";
+
+        // Prefix of an IPv4 address written as IPv6
+        private const string Ip4Mapped = "::ffff:";
+
+        // Milliseconds to wait for the client to come back after a reboot
+        private const int POST_REBOOT_SLEEP_TIME = 5000;
 
         private string firmwareVersion = string.Empty;
 

@@ -348,8 +348,8 @@ namespace Torritix.Command.vProOutOfBand.Execution.Executor
                 // to the correct power package value
                 IDictionary<int, string> powerPackageGUIDs = (systemInfo.MachineType == MachineType.Mobile) ? MobilePowerPackageGUIDs : DesktopPowerPackageGUIDs;
                 IList<string> powerPackages = (systemInfo.MachineType == MachineType.Mobile) ?
-                        ConfigureIntelManageability.MobilePowerPackages :
-                        ConfigureIntelManageability.DesktopPowerPackages;
+                        Data.Tasks.ConfigureIntelManageability.MobilePowerPackages :
+                        Data.Tasks.ConfigureIntelManageability.DesktopPowerPackages;
 
                 foreach (var key in powerPackageGUIDs.Keys)
                 {

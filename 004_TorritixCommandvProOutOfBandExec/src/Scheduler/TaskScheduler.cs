@@ -5,7 +5,6 @@ using Torritix.Command.vProOutOfBand.Data.Reports.Provisioning;
 using Torritix.Command.vProOutOfBand.Data.Settings.Connection;
 using Torritix.Command.vProOutOfBand.Data.Storage;
 using Torritix.Command.vProOutOfBand.Data.Tasks;
-using Torritix.Command.vProOutOfBand.Execution.Configuration;
 using Torritix.Command.vProOutOfBand.Execution.Executor;
 using Torritix.Command.vProOutOfBand.Execution.Properties;
 using System.Threading;

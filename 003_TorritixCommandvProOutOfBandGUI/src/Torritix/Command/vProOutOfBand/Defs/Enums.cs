@@ -13,15 +13,16 @@ namespace Torritix.Command.vProOutOfBand.Defs
     }
 
     /// <summary>
-    /// Manageability of a client system (stored as a byte).
+    /// Manageability of a client system (stored as a byte). A full AMT subsystem is the corporate
+    /// (CorporateStorage) and DASH kind that boot and BIOS configuration need.
     /// </summary>
     public enum ManagementType
     {
         Unknown = 0,
         Standard = 1,
         AMT = 2,
-        CorporateStorage = 3,
-        DASH = 4
+        CorporateStorage = AMT,
+        DASH = AMT
     }
 
     /// <summary>
