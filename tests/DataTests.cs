@@ -16,6 +16,7 @@ namespace Torritix.Command.vProOutOfBand.Tests
       public DataTests()
       {
          TestEnvironment.CreateDatabase("data");
+         Utils.Settings.ProgramConfigData.TaskSchedulingEnabled = false;
       }
 
       private static int CreatePowerTask(Storage storage, DateTime when, params string[] clients)

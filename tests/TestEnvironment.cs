@@ -36,6 +36,7 @@ namespace Torritix.Command.vProOutOfBand.Tests
          string schema = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Schema.sql");
          Run("sqlite3", "\"" + file + "\" \".read '" + schema + "'\"");
          Utils.Settings.ProgramConfigData.DBConnString = "Data Source=" + file + ";Persist Security Info=False";
+         Utils.Settings.ProgramConfigData.LogLevel = CommonFramework.Logging.LogLevelEnum.DEBUG;
          return file;
       }
 

@@ -106,12 +106,13 @@ namespace Intel.Manageability.Simulation
         public static SimulatedClient Open(string host)
         {
             lock (FileLock)
+            using (Lock(host))
             {
                 string file = FileOf(host);
                 if (!File.Exists(file))
                 {
                     SimulatedClient seeded = SimulatedSeed.Create(host);
-                    seeded.Save();
+                    seeded.Write();
                     return seeded;
                 }
 
@@ -141,8 +142,15 @@ namespace Intel.Manageability.Simulation
         public void Save()
         {
             lock (FileLock)
+            using (Lock(this.Host))
             {
-                Directory.CreateDirectory(Folder);
+                this.Write();
+            }
+        }
+
+        private void Write()
+        {
+            {
                 new XElement("client",
                     new XAttribute("host", this.Host), new XAttribute("username", this.Username), new XAttribute("password", this.Password),
                     this.Instances.Select(i => new XElement("instance",
@@ -150,6 +158,30 @@ namespace Intel.Manageability.Simulation
                         i.Fields.Select(f => new XElement("field", new XAttribute("name", f.Key), f.Value.Select(v => new XElement("v", v)))),
                         i.Refs.Select(r => new XElement("ref", new XAttribute("name", r.Key), new XAttribute("id", r.Value))))))
                     .Save(FileOf(this.Host));
+            }
+        }
+
+        /// <summary>
+        /// Keeps other processes from the client's file while it is read or written.
+        /// </summary>
+        private static IDisposable Lock(string host)
+        {
+            Directory.CreateDirectory(Folder);
+            for (int attempt = 0; ; attempt++)
+            {
+                try
+                {
+                    return new FileStream(FileOf(host) + ".lock", FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.None);
+                }
+                catch (IOException)
+                {
+                    if (attempt > 200)
+                    {
+                        throw;
+                    }
+
+                    System.Threading.Thread.Sleep(50);
+                }
             }
         }
 

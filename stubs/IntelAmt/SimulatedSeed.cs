@@ -97,7 +97,7 @@ namespace Intel.Manageability.Simulation
                 new[] { "AdminPassword", "", "false" }, new[] { "SystemPassword", "", "false" },
                 new[] { "AdminPasswordMinLength", "4", null }, new[] { "AdminPasswordMaxLength", "32", null },
                 new[] { "SystemPasswordMinLength", "4", null }, new[] { "SystemPasswordMaxLength", "32", null },
-                new[] { "BIOSConfigurationMechanism", "", null }, new[] { "RemoteWipe", "Unarmed", null },
+                new[] { "BIOSConfigurationMechanism", "Intel AMT", null }, new[] { "RemoteWipe", "Unarmed", null },
                 new[] { "WakeOnLan", "Disabled", null }, new[] { "NumLock", "On", null }, new[] { "Virtualization", "Enabled", null }
             })
             {
