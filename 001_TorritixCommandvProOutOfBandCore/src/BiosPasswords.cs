@@ -1,14 +1,11 @@
 using Torritix.Command.vProOutOfBand.Utils;
 using Torritix.Command.vProOutOfBand.Defs;
-using Torritix.Command.vProOutOfBand.Defs.Info;
 using Torritix.Command.vProOutOfBand.Data;
 using Torritix.Command.vProOutOfBand.Data.Storage;
 using Torritix.Command.vProOutOfBand.Utils.Settings;
 using Torritix.Command.vProOutOfBand.Data.Settings;
-using Torritix.Command.vProOutOfBand.Data.Settings.BIOS;
 using Torritix.Command.vProOutOfBand.Core.Repository;
 using Torritix.CommonFramework.Logging;
-using Torritix.CommonFramework.Core;
 
 namespace Torritix.Command.vProOutOfBand.Core
 {

@@ -12,6 +12,7 @@ using Torritix.Command.vProOutOfBand.Data.Reports.BatteryHealth;
 using Torritix.Command.vProOutOfBand.Data.Reports.HardwareInventory;
 using Torritix.Command.vProOutOfBand.Data.Reports.IntelManageability;
 using Torritix.Command.vProOutOfBand.Data.Reports.Provisioning;
+using Battery = Torritix.Command.vProOutOfBand.Defs.Battery;
 
 
 namespace Torritix.Command.vProOutOfBand.Core

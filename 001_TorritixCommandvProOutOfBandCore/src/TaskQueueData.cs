@@ -4,7 +4,6 @@ using Torritix.Command.vProOutOfBand.Core.Repository;
 using Torritix.Command.vProOutOfBand.Core.Settings;
 using Torritix.Command.vProOutOfBand.Data.Storage;
 using Torritix.Command.vProOutOfBand.Data.Tasks;
-using Torritix.Command.vProOutOfBand.Defs.Exceptions;
 using Torritix.CommonFramework.Logging;
 
 namespace Torritix.Command.vProOutOfBand.Core

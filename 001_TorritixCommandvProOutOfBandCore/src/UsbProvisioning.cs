@@ -3,7 +3,6 @@ using System.Linq;
 using Torritix.Command.vProOutOfBand.Core.Repository;
 using Torritix.Command.vProOutOfBand.Data.Storage;
 using Torritix.Command.vProOutOfBand.Defs;
-using Torritix.Command.vProOutOfBand.Defs.Exceptions;
 using Torritix.Command.vProOutOfBand.Utils.Matching;
 using Torritix.CommonFramework.Logging;
 

@@ -5,11 +5,9 @@ using System.Windows.Documents;
 using System.Windows;
 
 using Torritix.Command.vProOutOfBand.Data;
-using Torritix.Command.vProOutOfBand.Data.Clients;
 using Torritix.Command.vProOutOfBand.Data.Settings.Connection;
 using Torritix.Command.vProOutOfBand.Data.Storage;
 using Torritix.Command.vProOutOfBand.Data.Tasks;
-using Torritix.Command.vProOutOfBand.Data.Wsman;
 
 using Torritix.CommonFramework.Logging;
 

@@ -21,6 +21,7 @@ using Torritix.CommonFramework.Logging;
 
 using Report = Torritix.Command.vProOutOfBand.Core.Types.Report;
 using DataReport = Torritix.Command.vProOutOfBand.Data.Reports.Report;
+using ReportType = Torritix.Command.vProOutOfBand.Data.Reports.Report.ReportType;
 
 namespace Torritix.Command.vProOutOfBand.Core.Repository
 {

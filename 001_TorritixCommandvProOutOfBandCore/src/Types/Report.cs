@@ -1,6 +1,7 @@
 using System.Data.SqlClient;
 using System.Data;
 using Torritix.Command.vProOutOfBand.Defs;
+using ReportType = Torritix.Command.vProOutOfBand.Data.Reports.Report.ReportType;
 
 namespace Torritix.Command.vProOutOfBand.Core.Types
 {

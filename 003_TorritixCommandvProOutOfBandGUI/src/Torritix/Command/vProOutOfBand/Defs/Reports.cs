@@ -19,6 +19,7 @@ namespace Torritix.Command.vProOutOfBand.Defs.Reports
         public string MachineModel { get; set; }
         public MachineType MachineType { get; set; }
         public string OsVersion { get; set; }
+        public DateTime LastUpdated { get; set; }
     }
 
     /// <summary>
@@ -26,7 +27,6 @@ namespace Torritix.Command.vProOutOfBand.Defs.Reports
     /// </summary>
     public class IntelManageabilityReportItem : ReportItem
     {
-        public DateTime LastUpdated { get; set; }
         public ManagementType ManagementType { get; set; }
         public UserConsent UserConsent { get; set; }
         public int UserConsentTimeout { get; set; }
