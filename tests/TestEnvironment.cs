@@ -20,6 +20,7 @@ namespace Torritix.Command.vProOutOfBand.Tests
          Environment.SetEnvironmentVariable("TASK_SCHEDULER_DIR", Path.Combine(Root, "tasks"));
          Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", "local:" + Path.Combine(Root, "eventlog"));
          Environment.SetEnvironmentVariable("AMT_SIMULATOR_DIR", Path.Combine(Root, "amt"));
+         Environment.SetEnvironmentVariable("KVMVIEW_LOG", Path.Combine(Root, "KVMView.log"));
       }
 
       public static void Init()

@@ -57,6 +57,12 @@ namespace Torritix.Command.vProOutOfBand.Core
             // empty or whitespace-only string throws from Substring, and a null string throws from
             // Trim.
             string fdrive = drive.Trim().ToLower();
+            if (fdrive.StartsWith("/"))
+            {
+                // A mount point names the drive on this kind of machine.
+                return fdrive;
+            }
+
             // The result is lower-case so it can be compared with lower-cased DriveInfo names.
             return string.Format("{0}:\\", fdrive.Substring(0, 1));
         }

@@ -250,7 +250,7 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
 		                                  Certificate certificates)
 		{
 			string certificatesString = string.Empty;
-			certificatesString += certificates.ToString() + " ";
+			certificatesString += certificates + " ";
 
 			Log.Write(LogLevelEnum.error,
 			          "STORG-ECH1: \r\nusbDrive: {0}\r\nsetupVersion: {1}\r\nfileSystem: {2}\r\nstartOOBProv: {3}\r\nmaxSystems: {4}\r\ncertificates: {5}",
@@ -296,8 +296,8 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
 					//Prepare the argument list for USBFile.exe
 					string argsList = createArgsList(path, currentPassword, newPassword, usbDrive, setupVersion,
 					                                 (startOOBProv == true ? "1" : "0"),
-					                                 maxSystems.ToString(), (enableUCPolicyConfig == true ? "1" : "0"), certificates.CertificatePath,
-					                                 certificates.FriendlyName, certificates.HashAlgorithmStrings[(int)certificates.HashAlgorithm]);
+					                                 maxSystems.ToString(), (enableUCPolicyConfig == true ? "1" : "0"), certificates == null ? null : certificates.CertificatePath,
+					                                 certificates == null ? null : certificates.FriendlyName, certificates == null ? null : certificates.HashAlgorithmStrings[(int)certificates.HashAlgorithm.GetValueOrDefault()]);
 
 					process.Arguments = argsList;
 					process.CreateNoWindow = true;
