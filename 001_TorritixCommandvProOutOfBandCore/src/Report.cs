@@ -18,7 +18,8 @@ namespace Torritix.Command.vProOutOfBand.Core
         Success,
         NoClientDataFound,
         SucceededWithErrors,
-        Error
+        Error,
+        NoDataOrErrors
     }
     /// <summary>
     /// Flags enum, so options combine bitwise; None is zero and IncludeHeaders is the single bit 1.
@@ -28,6 +29,14 @@ namespace Torritix.Command.vProOutOfBand.Core
     {
         None = 0, // taken as it is
         IncludeHeaders = 1, // headers
+        HighlightFirstRow = 2,
+        EnsureWidthFit = 4,
+        StandAloneTabularData = 8,
+        MultiTable = 16,
+        Horizontal = 32,
+        Verticle = 64,
+        NumberRows = 128,
+        SkipSectionName = 256
     }
 
 

@@ -256,6 +256,11 @@ namespace Torritix.Command.vProOutOfBand.GUI
             }
         }
 
+        public static R GetConverterValue<TConverter, R, V>(V value, object parameter = null) where TConverter : IValueConverter, new()
+        {
+            return GetConverterValue<R, V>(new TConverter(), value, parameter);
+        }
+
         public static R GetConverterValue<R, V>(IValueConverter converter, V value, object parameter = null)
         {
             if (converter == null)

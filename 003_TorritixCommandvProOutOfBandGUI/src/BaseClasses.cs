@@ -3,14 +3,6 @@ using Microsoft.Win32;
 
 namespace Torritix.Command.vProOutOfBand.GUI
 {
-    internal struct RegistryLocation
-    {
-        public RegistryHive Hive;
-        public string Root;
-        public string Key;
-        public string Value;
-    }
-
     public enum TaskEventType
     {
         Created,

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 using Microsoft.Win32;
+using Torritix.CommonFramework.Registry;
 
 namespace Torritix.Command.vProOutOfBand.GUI
 {

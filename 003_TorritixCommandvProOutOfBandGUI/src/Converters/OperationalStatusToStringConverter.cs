@@ -3,6 +3,7 @@ using System.Globalization;
 using System.Windows.Data;
 
 using Torritix.Command.vProOutOfBand.Defs;
+using Battery = Torritix.Command.vProOutOfBand.Defs.Battery;
 
 namespace Torritix.Command.vProOutOfBand.GUI.Converters
 {

@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 
-using Torritix.Command.vProOutOfBand.GUI.Commands;
 using Torritix.Command.vProOutOfBand.GUI.Converters;
 using Torritix.Command.vProOutOfBand.Core;
 using Torritix.Command.vProOutOfBand.Core.Repository;
@@ -631,7 +630,7 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
                 }
                 // A nonzero ID means this wizard was editing a stored task, so the event is
                 // reported as a modification.
-                TaskEventType taskEventType = (0 != ID) ? TaskEventType.TASK_MODIFIED : TaskEventType.TASK_CREATED;
+                TaskEventType taskEventType = (0 != ID) ? TaskEventType.Updated : TaskEventType.Created;
                 ID = TaskFacade.CreateTask(task);
                 if (0 != ID)
                 {

@@ -283,7 +283,7 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
                 }
 
                 // Setup the event type
-                TaskEventType eventType = (this.ID == 0) ? TaskEventType.TaskCreate : TaskEventType.TaskUpdate;
+                TaskEventType eventType = (this.ID == 0) ? TaskEventType.Created : TaskEventType.Updated;
                 
                 // Save wizard settings to the database
                 ID = TaskFacade.CreateTask(task);

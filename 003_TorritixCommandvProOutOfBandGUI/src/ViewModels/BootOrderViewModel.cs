@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Input;
-using Torritix.Command.vProOutOfBand.Core.Logging;
 using Torritix.Command.vProOutOfBand.Core.Repository;
 using Torritix.Command.vProOutOfBand.Data;
 using Torritix.Command.vProOutOfBand.Data.Tasks;
@@ -11,9 +10,7 @@ using Torritix.Command.vProOutOfBand.GUI.Converters;
 using Torritix.Command.vProOutOfBand.GUI.Data;
 using Torritix.Command.vProOutOfBand.Utils;
 using Torritix.Clarity.MVVM;
-using Clarity.Phoenix.ExtensionMethods;
 using Torritix.Command.vProOutOfBand.Core;
-using Torritix.Command.vProOutOfBand.Core.WsmanOperations;
 using System.Collections.ObjectModel;
 
 namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
@@ -98,7 +95,7 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
 
             ContinueOnError = task.ContinueOnError;
             RebootClientAfter = task.Reboot;
-            IsOneTimeConfiguration = (task.Persistence == Data.Tasks.Persistence.OneTime);
+            IsOneTimeConfiguration = (task.Persistence == vProOutOfBand.Data.Tasks.Persistence.OneTime);
 
             var bootDevices = task.BootOrder;
             int totalDevices = bootDevices.Count;
@@ -440,11 +437,11 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
                 configureBootTask.ContinueOnError = ContinueOnError;
                 configureBootTask.BootOrder = GetBootDevicesWithSequence(DeviceList, configureBootTask);
                 configureBootTask.Reboot = RebootClientAfter;
-                configureBootTask.Persistence = IsOneTimeConfiguration ? Data.Tasks.Persistence.OneTime : Data.Tasks.Persistence.AlwaysUse;
+                configureBootTask.Persistence = IsOneTimeConfiguration ? vProOutOfBand.Data.Tasks.Persistence.OneTime : vProOutOfBand.Data.Tasks.Persistence.AlwaysUse;
 
                 // An ID of zero means the task is new; the event type is taken before CreateTask
                 // overwrites ID.
-                TaskEventType taskEvent = (ID == 0) ? TaskEventType.New : TaskEventType.Modified;
+                TaskEventType taskEvent = (ID == 0) ? TaskEventType.Created : TaskEventType.Updated;
                 ID = TaskFacade.CreateTask(configureBootTask);
                 // CreateTask returning 0 counts as a failure; it is thrown so it reaches the
                 // shared error report below, and the view keeps its state.

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows.Data;
 using System.Windows.Input;
 using Torritix.Clarity.MVVM;
-using Torritix.Clarity.Utilities;
 using Torritix.Command.vProOutOfBand.Core;
 using Torritix.Command.vProOutOfBand.Core.Repository;
 using Torritix.Command.vProOutOfBand.Data.Tasks;
@@ -445,7 +444,7 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
                                                                                          , sys.Model
                                                                                          , sys.ServiceTag
                                                                                          , sys.OSName
-                                                                                         , (sys.Resolved == true ? ClientSystemStatus.Resolved : ClientSystemStatus.Unresolved));
+                                                                                         , (sys.Resolved == true ? ClientSystemStatus.Current : ClientSystemStatus.NotCurrent));
 
 
                         // The query is materialised first, so every ClientSystem is built before

@@ -1,5 +1,4 @@
 using System;
-using Clarity;
 using Torritix.Clarity.MVVM;
 using System.Windows.Forms;
 using Torritix.Command.vProOutOfBand.Core.Repository;

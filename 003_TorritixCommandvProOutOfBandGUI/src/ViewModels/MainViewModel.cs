@@ -312,7 +312,7 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
             {
                 // An unknown destination is reported with alert set to true, so the user sees a
                 // message box as well as a log entry.
-                MainViewModel.ApplicationError(new SystemException(String.Format("Unable to locate destination navigation item {0}", requestedViewType)), "GUI-MVM3", Command.vProOutOfBand.GUI.ApplicationErrorType.Error, true);
+                MainViewModel.ApplicationError(new SystemException(String.Format("Unable to locate destination navigation item {0}", requestedViewType)), "GUI-MVM3", Command.vProOutOfBand.GUI.ViewModels.ApplicationErrorType.Error, true);
             }
         }
         #endregion
@@ -753,7 +753,7 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
                 if (type == ApplicationErrorType.FatalError)
                 {
                     try
-                    { Application.Current.Shutdown((int)ApplicationExitCode.FatalError); }
+                    { Application.Current.Shutdown((int)App.ReturnCodes.FatalError); }
                     catch (Exception ex)
                     { Log.Write(LogLevelEnum.Normal, ex, "GUI-MVM1"); }
                 }

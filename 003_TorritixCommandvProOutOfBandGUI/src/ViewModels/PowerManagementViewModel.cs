@@ -1,12 +1,8 @@
 using System;
 using System.Collections.Generic;
 
-using Clarity;
 
 using Torritix.Command.vProOutOfBand.Core.Repository;
-using Torritix.Command.vProOutOfBand.Core.Tasks.DataFlow;
-using Clarity.IntegrationFacilities;
-using Clarity.LogManagement;
 using Torritix.Command.vProOutOfBand.Core;
 using Torritix.Command.vProOutOfBand.GUI.Data;
 using Torritix.Command.vProOutOfBand.GUI.Converters;
@@ -170,7 +166,7 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
 
 				// The event type is taken from ID before CreateTask overwrites it: a zero ID
 				// reports StartTask, a non-zero ID reports SuccessfullyCompleted.
-				var eventtype = (ID == 0) ? TaskEventType.StartTask : TaskEventType.SuccessfullyCompleted;
+				var eventtype = (ID == 0) ? TaskEventType.Created : TaskEventType.Updated;
 				ID = TaskFacade.CreateTask(task);
 
 				// A zero ID from CreateTask means creation failed, so no navigation or reset

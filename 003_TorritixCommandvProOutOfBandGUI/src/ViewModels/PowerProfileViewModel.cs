@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using Torritix.Command.vProOutOfBand.Data.Tasks;
-using TasksViewState = Torritix.Command.vProOutOfBand.GUI.Data.TasksViewState;
 using Torritix.Command.vProOutOfBand.Core.Repository;
 using Torritix.Command.vProOutOfBand.Core;
 using Torritix.Command.vProOutOfBand.GUI.Data;
-using Torritix.Command.vProOutOfBand.GUI.Commands;
 using Torritix.Command.vProOutOfBand.GUI.Converters;
 
 
@@ -195,7 +193,7 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
 
                 // The event type is chosen before CreateTask overwrites ID, so a new task (ID 0)
                 // raises AddEvent and an edited one raises UpdateEvent.
-                TaskEventType te = (ID == 0 ? TaskEventType.AddEvent : TaskEventType.UpdateEvent);
+                TaskEventType te = (ID == 0 ? TaskEventType.Created : TaskEventType.Updated);
 
                 ID = TaskFacade.CreateTask(task);
 

@@ -407,7 +407,7 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
             catch (Exception ex)
             {
                 MainViewModel.ApplicationError(ex, "GUI-RVM2", ApplicationErrorType.Error);
-                status = ReportRetrievalStatusType.ErrorsWithNoData;
+                status = ReportRetrievalStatusType.Error;
             }
             finally
             {
@@ -440,17 +440,17 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
             // stays empty.
             switch (status)
             {
-                case ReportRetrievalStatusType.ErrorsWithData:
+                case ReportRetrievalStatusType.SucceededWithErrors:
                     // There were some data but there was at least one error
                     RetrieveMessageType = MessageBoxImage.Warning;
                     RetrieveMessage = App.LoadResource<String>("localRetrieveSuccessWithErrorsErrorMessage");
                     break;
-                case ReportRetrievalStatusType.NoData:
+                case ReportRetrievalStatusType.NoClientDataFound:
                     // There were no data and no errors (which should never happen)
                     RetrieveMessageType = MessageBoxImage.Warning;
                     RetrieveMessage = App.LoadResource<String>("localRetrieveNoClientDataFoundErrorMessage");
                     break;
-                case ReportRetrievalStatusType.ErrorsWithNoData:
+                case ReportRetrievalStatusType.Error:
                     // There were no data but there was at least one error
                     RetrieveMessageType = MessageBoxImage.Error;
                     RetrieveMessage = App.LoadResource<String>("localRetrieveErrorMessage");
@@ -539,10 +539,10 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
 
                 // A nonzero ID means this view model was loaded from an existing task, so the save
                 // is reported as an update.
-                TaskEventType eventType = TaskEventType.Create;
+                TaskEventType eventType = TaskEventType.Created;
                 if (ID != 0)
                 {
-                    eventType = TaskEventType.Update;
+                    eventType = TaskEventType.Updated;
                 }
                 // CreateTask returns 0 on failure. That case is turned into an exception below, so
                 // it is logged under the same error code.

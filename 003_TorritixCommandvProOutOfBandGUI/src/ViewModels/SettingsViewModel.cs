@@ -153,11 +153,11 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
                         // Exits the whole application with a dedicated exit code instead of just
                         // closing the dialog; choosing No leaves the dialog open with edits
                         // intact.
-                        Application.Current.Shutdown((int)MainViewModel.ExitCode.UserAbortedSettings);
+                        Application.Current.Shutdown((int)App.ReturnCodes.SetupCancelledByUser);
                     }
                     catch (Exception ex)
                     {
-                        MainViewModel.ApplicationError(ex, "GUI-SetVM3", ApplicationErrorType.Error, showMessageToUser: false);
+                        MainViewModel.ApplicationError(ex, "GUI-SetVM3", ApplicationErrorType.Error, alert: false);
                     }
                 }
             }

@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Threading;
 using Torritix.Clarity.MVVM;
-using Torritix.Clarity.Utils;
 using Torritix.Command.vProOutOfBand.Core;
 using Torritix.Command.vProOutOfBand.Defs;
 using Torritix.Command.vProOutOfBand.GUI.Data;

@@ -519,7 +519,7 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
                     returnValue = powerMgmt;
                     break;
 
-                case DataTaskType.WipeHdd:
+                case DataTaskType.WipeHDD:
                     WipeClientDataViewModel wipe = new WipeClientDataViewModel();
                     wipe.Initialize((WipeHdd)task);
                     returnValue = wipe;
@@ -950,7 +950,7 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
                     MainViewModel.NavigationRequest(this, NavigationItemType.PowerManagement);
                     break;
 
-                case DataTaskType.WipeHdd:
+                case DataTaskType.WipeHDD:
                     MainViewModel.WipeClientData.Initialize((WipeHdd)task);
                     MainViewModel.NavigationRequest(this, NavigationItemType.RemoteDiskWipe);
                     break;

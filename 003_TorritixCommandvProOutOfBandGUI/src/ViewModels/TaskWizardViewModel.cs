@@ -3,11 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using Torritix.Command.vProOutOfBand.Core;
-using Defs = Torritix.Command.vProOutOfBand.Data.Tasks;
 using Torritix.Command.vProOutOfBand.GUI.Data;
 using Torritix.Clarity.Controls;
 using Torritix.Clarity.MVVM;
-using Torritix.Command.vProOutOfBand.GUI.Support;
 using Torritix.Command.vProOutOfBand.GUI.Views;
 using Microsoft.Win32;
 using System.IO;
@@ -15,6 +13,8 @@ using Clarity = Torritix.Clarity;
 
 namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
 {
+    using Defs = Torritix.Command.vProOutOfBand.Data.Tasks;
+
    public abstract class TaskWizardViewModel : ViewModel
    {
       #region Constructors
@@ -367,31 +367,31 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
            // Unknown.
            switch (status)
            {
-               case Defs.TaskStatus.ABORTED:
+               case Defs.TaskStatus.Aborted:
                    this.Status = TaskStatusType.Aborted;
                    break;
 
-               case Defs.TaskStatus.CANCELLED:
+               case Defs.TaskStatus.Canceled:
                    this.Status = TaskStatusType.Cancelled;
                    break;
 
-               case Defs.TaskStatus.COMPLETED:
+               case Defs.TaskStatus.Completed_NoErrors:
                    this.Status = TaskStatusType.Completed;
                    break;
 
-               case Defs.TaskStatus.COMPLETEDWITHERRORS:
+               case Defs.TaskStatus.Completed_WithErrors:
                    this.Status = TaskStatusType.CompletedWithErrors;
                    break;
 
-               case Defs.TaskStatus.ONHOLD:
+               case Defs.TaskStatus.OnHold:
                    this.Status = TaskStatusType.OnHold;
                    break;
 
-               case Defs.TaskStatus.PENDING:
+               case Defs.TaskStatus.Pending:
                    this.Status = TaskStatusType.Pending;
                    break;
 
-               case Defs.TaskStatus.RUNNING:
+               case Defs.TaskStatus.Running:
                    this.Status = TaskStatusType.Running;
                    break;
 

@@ -101,7 +101,7 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
 
                 // Whether this is an add or an update is decided from ID before CreateTask
                 // overwrites it.
-                var LclTaskEvt = ID == 0 ? TaskEventType.Added : TaskEventType.Updated;
+                var LclTaskEvt = ID == 0 ? TaskEventType.Created : TaskEventType.Updated;
                 ID = TaskFacade.CreateTask(LclTask);
                 // A returned ID of zero means creation failed. It is turned into an exception so
                 // that it goes through the same error reporting as other failures.

@@ -5,9 +5,7 @@ using Torritix.Command.vProOutOfBand.GUI.Converters;
 using Torritix.Command.vProOutOfBand.GUI.ViewModels;
 using Torritix.Command.vProOutOfBand.GUI.Data;
 using Torritix.Command.vProOutOfBand.Data.Tasks;
-using Torritix.Command.vProOutOfBand.Core.TaskManagement;
 using Torritix.Command.vProOutOfBand.Core.Repository;
-using TorritixProvisioning.Common.Environment;
 
 namespace Torritix.Command.vProOutOfBand.GUI.Views
 {

@@ -7,7 +7,6 @@ using System.Windows.Threading;
 using Torritix.Command.vProOutOfBand.GUI.Controls;
 using Torritix.Command.vProOutOfBand.GUI.ViewModels;
 using Torritix.Command.vProOutOfBand.GUI.Data;
-using Torritix.Command.vProOutOfBand.Core.TaskManagement;
 
 namespace Torritix.Command.vProOutOfBand.GUI.Views
 {

@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
 
-using Clarity;
 
 using Torritix.Command.vProOutOfBand.GUI.Data;
 using Torritix.Command.vProOutOfBand.GUI.ViewModels;
