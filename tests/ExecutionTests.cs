@@ -115,5 +115,58 @@ namespace Torritix.Command.vProOutOfBand.Tests
          Assert.Equal("2", PowerState("127.0.0.13"));
          Assert.Equal("8", PowerState("127.0.0.14"));
       }
+   
+      [Fact]
+      public void AFailedClientStopsTheTaskUnlessItContinuesOnError()
+      {
+         // The BIOS of 127.0.0.71 and 127.0.0.73 has a password and does not trust AMT.
+         foreach (string address in new[] { "127.0.0.71", "127.0.0.73" })
+         {
+            AddSystem(address);
+            SimulatedClient untrusted = SimulatedClient.Open(address);
+            untrusted.Instances.First(i => i.Get("AttributeName") == "AdminPassword").Set("IsSet", "true");
+            untrusted.Instances.First(i => i.Get("AttributeName") == "BIOSConfigurationMechanism").Set("CurrentValue", string.Empty);
+            untrusted.Save();
+         }
+
+         AddSystem("127.0.0.72");
+         AddSystem("127.0.0.74");
+         var attributes = new Dictionary<string, string> { { "WakeOnLan", "Enabled" } };
+         int stop = Create(new ConfigureBIOS { SelectedBIOSAttributes = attributes, ContinueOnError = false }, 1, "127.0.0.71", "127.0.0.72");
+         int goOn = Create(new ConfigureBIOS { SelectedBIOSAttributes = attributes, ContinueOnError = true }, 2, "127.0.0.73", "127.0.0.74");
+
+         Assert.Equal(0, TestEnvironment.RunExecution());
+
+         Assert.Equal(TaskStatus.AbortedWithError, this.storage.GetTaskStatus(stop));
+         Assert.Equal(TaskResultCode.UnsuccessfulBiosPasswordConfig, this.storage.GetTaskResults(stop, "127.0.0.71").ResultCode);
+         Assert.Equal(TaskResultCode.InProgress, this.storage.GetTaskResults(stop, "127.0.0.72").ResultCode);
+         Assert.Equal(TaskStatus.CompleteWithError, this.storage.GetTaskStatus(goOn));
+         Assert.Equal(TaskResultCode.Success, this.storage.GetTaskResults(goOn, "127.0.0.74").ResultCode);
+      }
+
+      [Fact]
+      public void SucceededClientsAreSkippedAndHistoryIsTrimmed()
+      {
+         AddSystem("127.0.0.75");
+         AddSystem("127.0.0.76");
+         for (int i = 0; i < 3; i++)
+         {
+            int old = Create(new QueryProvisioning(), i, "127.0.0.75");
+            Assert.True(this.storage.SetTaskStatus(old, TaskStatus.Completed));
+         }
+
+         int taskID = Create(new ManagePower { PowerCommand = PowerCommand.AMTPowerOff }, 10, "127.0.0.75", "127.0.0.76");
+         Assert.True(this.storage.SetTaskResults(taskID, new TaskResults("127.0.0.75", TaskResultCode.Success, "done before")));
+         Utils.Settings.ProgramConfigData.TaskHistoryLimit = 2;
+
+         Assert.Equal(0, TestEnvironment.RunExecution());
+         Utils.Settings.ProgramConfigData.TaskHistoryLimit = 100;
+
+         Assert.Equal("done before", this.storage.GetTaskResults(taskID, "127.0.0.75").ResultDescription);
+         Assert.Equal("2", PowerState("127.0.0.75"));
+         Assert.Equal("8", PowerState("127.0.0.76"));
+         Assert.Equal(new[] { taskID }, this.storage.GetTasks(new TaskFilter(FilterType.Status, TaskStatus.Completed), 10).Select(t => t.TaskID).Where(id => id == taskID));
+         Assert.Equal(2, this.storage.GetTasks(new TaskFilter(FilterType.Status, TaskStatus.Completed), 10).Count);
+      }
    }
 }

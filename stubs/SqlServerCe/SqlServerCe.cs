@@ -100,13 +100,14 @@ namespace System.Data.SqlServerCe
         }
 
         /// <summary>
-        /// Keeps the keys SQLite knows (the file, and no pooling); SQL CE's others mean nothing to it.
+        /// Keeps the key SQLite knows (the file); SQL CE's others mean nothing to it.
         /// </summary>
         internal static string ToSqlite(string connectionString)
         {
             DbConnectionStringBuilder given = new DbConnectionStringBuilder { ConnectionString = connectionString ?? string.Empty };
             object file;
-            return given.TryGetValue("Data Source", out file) ? "Data Source=" + file + ";Version=3" : string.Empty;
+            // SQL CE lets one connection write while another still reads; SQLite does so in WAL mode.
+            return given.TryGetValue("Data Source", out file) ? "Data Source=" + file + ";Version=3;Journal Mode=WAL" : string.Empty;
         }
     }
 
