@@ -105,7 +105,7 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
             {
                 // Task entries with no matching setting are ignored, and settings missing from the
                 // task keep whatever state they already had.
-                if (biosAttributes.ContainsKey(setting.Name))
+                if (biosAttributes.ContainsKey(setting.Setting.Name))
                 {
                     setting.ApplySetting = true;
                     if (setting is BiosIntegerItemViewModel)
@@ -114,10 +114,10 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
 
                         //If the value is not setup by the user, the option is disable so
                         // the value is set as default value to prevent READ of a wrong value
-                        if (string.IsNullOrEmpty(biosAttributes[setting.Name]))
+                        if (string.IsNullOrEmpty(biosAttributes[setting.Setting.Name]))
                             intVal = (setting as BiosIntegerItemViewModel).IntegerValue;
                         else
-                            intVal = System.Convert.ToInt32(biosAttributes[setting.Name]);
+                            intVal = System.Convert.ToInt32(biosAttributes[setting.Setting.Name]);
 
                         (setting as BiosIntegerItemViewModel).IntegerValue = intVal;
                     }
@@ -127,7 +127,7 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
                         // The stored value is the BIOS form, not the display text. If it is no
                         // longer among the possible values, the setting is unticked rather than
                         // showing a value that cannot be sent.
-                        var foundVal = options.Find(val => val.Bios == biosAttributes[setting.Name]);
+                        var foundVal = options.Find(val => val.Bios == biosAttributes[setting.Setting.Name]);
                         if (foundVal == null)
                         {
                             setting.ApplySetting = false;

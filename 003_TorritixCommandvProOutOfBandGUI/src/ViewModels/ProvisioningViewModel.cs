@@ -660,6 +660,11 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
                         }
                     }
                 }
+                else
+                {
+                    // Not formatting: the key is written to the drive as it is.
+                    rc = true;
+                }
 
                 if (rc == true)
                 {
