@@ -29,11 +29,6 @@ namespace Intel.Manageability.Cim.Typed
             return Enumerate<CIM_ComputerSystem>(client, keys);
         }
 
-        public static Collection<CIM_ComputerSystem> Enumerate(IWSManClient client)
-        {
-            return Enumerate<CIM_ComputerSystem>(client, null);
-        }
-
         public string ElementName
         {
             get { return this.Text("ElementName"); }
@@ -48,11 +43,6 @@ namespace Intel.Manageability.Cim.Typed
         {
             get { return Array.ConvertAll(this.Texts("Dedicated"), ushort.Parse); }
         }
-
-        public bool DedicatedExist
-        {
-            get { return this.Has("Dedicated"); }
-        }
     }
 
     public class CIM_SoftwareIdentity : CimBase
@@ -60,11 +50,6 @@ namespace Intel.Manageability.Cim.Typed
         public CIM_SoftwareIdentity(IWSManClient client)
             : base(client)
         {
-        }
-
-        public static Collection<CIM_SoftwareIdentity> Enumerate(IWSManClient client)
-        {
-            return Enumerate<CIM_SoftwareIdentity>(client, null);
         }
 
         public string InstanceID
@@ -95,11 +80,6 @@ namespace Intel.Manageability.Cim.Typed
         {
         }
 
-        public static Collection<CIM_Chassis> Enumerate(IWSManClient client)
-        {
-            return Enumerate<CIM_Chassis>(client, null);
-        }
-
         public string Model
         {
             get { return this.Text("Model"); }
@@ -124,11 +104,6 @@ namespace Intel.Manageability.Cim.Typed
         {
             get { return this.Text("Tag"); }
         }
-
-        public bool TagExist
-        {
-            get { return this.Has("Tag"); }
-        }
     }
 
     public class CIM_PhysicalPackage : CimBase
@@ -136,11 +111,6 @@ namespace Intel.Manageability.Cim.Typed
         public CIM_PhysicalPackage(IWSManClient client)
             : base(client)
         {
-        }
-
-        public static Collection<CIM_PhysicalPackage> Enumerate(IWSManClient client)
-        {
-            return Enumerate<CIM_PhysicalPackage>(client, null);
         }
 
         public string Model
@@ -157,11 +127,6 @@ namespace Intel.Manageability.Cim.Typed
         {
             get { return ushort.Parse(this.Text("PackageType")); }
         }
-
-        public bool PackageTypeExist
-        {
-            get { return this.Has("PackageType"); }
-        }
     }
 
     public class CIM_MediaAccessDevice : CimBase
@@ -169,11 +134,6 @@ namespace Intel.Manageability.Cim.Typed
         public CIM_MediaAccessDevice(IWSManClient client)
             : base(client)
         {
-        }
-
-        public static Collection<CIM_MediaAccessDevice> Enumerate(IWSManClient client)
-        {
-            return Enumerate<CIM_MediaAccessDevice>(client, null);
         }
 
         public ulong MaxMediaSize
@@ -194,19 +154,9 @@ namespace Intel.Manageability.Cim.Typed
         {
         }
 
-        public static Collection<CIM_BIOSElement> Enumerate(IWSManClient client)
-        {
-            return Enumerate<CIM_BIOSElement>(client, null);
-        }
-
         public string Version
         {
             get { return this.Text("Version"); }
-        }
-
-        public bool VersionExist
-        {
-            get { return this.Has("Version"); }
         }
     }
 
@@ -215,11 +165,6 @@ namespace Intel.Manageability.Cim.Typed
         public AMT_RedirectionService(IWSManClient client)
             : base(client)
         {
-        }
-
-        public static Collection<AMT_RedirectionService> Enumerate(IWSManClient client)
-        {
-            return Enumerate<AMT_RedirectionService>(client, null);
         }
 
         public ushort EnabledState
@@ -238,11 +183,6 @@ namespace Intel.Manageability.Cim.Typed
         public IPS_OptInService(IWSManClient client)
             : base(client)
         {
-        }
-
-        public static Collection<IPS_OptInService> Enumerate(IWSManClient client)
-        {
-            return Enumerate<IPS_OptInService>(client, null);
         }
 
         public uint OptInRequired
@@ -273,11 +213,6 @@ namespace Intel.Manageability.Cim.Typed
         {
         }
 
-        public static Collection<CIM_PowerManagementService> Enumerate(IWSManClient client)
-        {
-            return Enumerate<CIM_PowerManagementService>(client, null);
-        }
-
         public uint RequestPowerStateChange(ushort? powerState, CimReference managedElement, CimDateTime time, object timeoutPeriod, out CimReference job) { var input = new System.Collections.Generic.Dictionary<string, string[]> { { "PowerState", new[] { powerState.ToString() } }, { "ManagedElement", new[] { managedElement.Serialize(false) } } }; job = null; return this.Invoke("RequestPowerStateChange", input, new System.Collections.Generic.Dictionary<string, string[]>()); }
     }
 
@@ -286,11 +221,6 @@ namespace Intel.Manageability.Cim.Typed
         public CIM_AssociatedPowerManagementService(IWSManClient client)
             : base(client)
         {
-        }
-
-        public static Collection<CIM_AssociatedPowerManagementService> Enumerate(IWSManClient client)
-        {
-            return Enumerate<CIM_AssociatedPowerManagementService>(client, null);
         }
 
         public ushort PowerState
@@ -309,11 +239,6 @@ namespace Intel.Manageability.Cim.Typed
         public AMT_GeneralSettings(IWSManClient client)
             : base(client)
         {
-        }
-
-        public static Collection<AMT_GeneralSettings> Enumerate(IWSManClient client)
-        {
-            return Enumerate<AMT_GeneralSettings>(client, null);
         }
 
         public string HostName
@@ -344,11 +269,6 @@ namespace Intel.Manageability.Cim.Typed
         {
         }
 
-        public static Collection<IPS_KVMRedirectionSettingData> Enumerate(IWSManClient client)
-        {
-            return Enumerate<IPS_KVMRedirectionSettingData>(client, null);
-        }
-
         public bool EnabledByMEBx
         {
             get { return bool.Parse(this.Text("EnabledByMEBx")); }
@@ -366,11 +286,6 @@ namespace Intel.Manageability.Cim.Typed
             : base(client)
         {
         }
-
-        public static Collection<CIM_SystemDevice> Enumerate(IWSManClient client)
-        {
-            return Enumerate<CIM_SystemDevice>(client, null);
-        }
     }
 
     public class CIM_Processor : CimBase
@@ -378,11 +293,6 @@ namespace Intel.Manageability.Cim.Typed
         public CIM_Processor(IWSManClient client)
             : base(client)
         {
-        }
-
-        public static Collection<CIM_Processor> Enumerate(IWSManClient client)
-        {
-            return Enumerate<CIM_Processor>(client, null);
         }
 
         public ushort Family
@@ -465,11 +375,6 @@ namespace Intel.Manageability.Cim.Typed
             : base(client)
         {
         }
-
-        public static Collection<CIM_Memory> Enumerate(IWSManClient client)
-        {
-            return Enumerate<CIM_Memory>(client, null);
-        }
     }
 
     public class AMT_SetupAndConfigurationService : CimBase
@@ -479,19 +384,9 @@ namespace Intel.Manageability.Cim.Typed
         {
         }
 
-        public static Collection<AMT_SetupAndConfigurationService> Enumerate(IWSManClient client)
-        {
-            return Enumerate<AMT_SetupAndConfigurationService>(client, null);
-        }
-
         public ushort ProvisioningMode
         {
             get { return ushort.Parse(this.Text("ProvisioningMode")); }
-        }
-
-        public bool ProvisioningModeExist
-        {
-            get { return this.Has("ProvisioningMode"); }
         }
 
         public uint GetProvisioningAuditRecord(out byte provisioningTLSMode, out bool secureDNS, out bool hostInitiated, out string provServerFQDN, out byte selectedHashType, out byte[] selectedHashData, out string[] caCertificateSerials, out bool isTimeValid, out bool isOemDefault, out bool isIPv6, out uint provServerIP, out uint tlsStartTime) { var output = new System.Collections.Generic.Dictionary<string, string[]>(); uint result = this.Invoke("GetProvisioningAuditRecord", new System.Collections.Generic.Dictionary<string, string[]>(), output); provisioningTLSMode = byte.Parse(output["ProvisioningTLSMode"][0]); secureDNS = bool.Parse(output["SecureDNS"][0]); hostInitiated = bool.Parse(output["HostInitiated"][0]); provServerFQDN = output["ProvServerFQDN"][0]; selectedHashType = byte.Parse(output["SelectedHashType"][0]); selectedHashData = Convert.FromBase64String(output["SelectedHashData"][0]); caCertificateSerials = output["CaCertificateSerials"]; isIPv6 = false; isOemDefault = bool.Parse(output["IsOemDefault"][0]); isTimeValid = bool.Parse(output["IsTimeValid"][0]); provServerIP = uint.Parse(output["ProvServerIP"][0]); tlsStartTime = uint.Parse(output["TlsStartTime"][0]); return result; }
@@ -503,11 +398,6 @@ namespace Intel.Manageability.Cim.Typed
             : base(client)
         {
         }
-
-        public static Collection<IPS_ProvisioningRecordLog> Enumerate(IWSManClient client)
-        {
-            return Enumerate<IPS_ProvisioningRecordLog>(client, null);
-        }
     }
 
     public class IPS_ProvisioningAuditRecord : CimBase
@@ -515,11 +405,6 @@ namespace Intel.Manageability.Cim.Typed
         public IPS_ProvisioningAuditRecord(IWSManClient client)
             : base(client)
         {
-        }
-
-        public static Collection<IPS_ProvisioningAuditRecord> Enumerate(IWSManClient client)
-        {
-            return Enumerate<IPS_ProvisioningAuditRecord>(client, null);
         }
 
         public CimDateTime CreationTimeStamp
@@ -548,11 +433,6 @@ namespace Intel.Manageability.Cim.Typed
         public IPS_TLSProvisioningRecord(IWSManClient client)
             : base(client)
         {
-        }
-
-        public static Collection<IPS_TLSProvisioningRecord> Enumerate(IWSManClient client)
-        {
-            return Enumerate<IPS_TLSProvisioningRecord>(client, null);
         }
 
         public ushort ProvisioningTLSMode
@@ -652,11 +532,6 @@ namespace Intel.Manageability.Cim.Typed
             : base(client)
         {
         }
-
-        public static Collection<IPS_ManualProvisioningRecord> Enumerate(IWSManClient client)
-        {
-            return Enumerate<IPS_ManualProvisioningRecord>(client, null);
-        }
     }
 
     public class IPS_ClientProvisioningRecord : IPS_ProvisioningAuditRecord
@@ -664,11 +539,6 @@ namespace Intel.Manageability.Cim.Typed
         public IPS_ClientProvisioningRecord(IWSManClient client)
             : base(client)
         {
-        }
-
-        public static Collection<IPS_ClientProvisioningRecord> Enumerate(IWSManClient client)
-        {
-            return Enumerate<IPS_ClientProvisioningRecord>(client, null);
         }
 
         public ushort HashAlgorithm
@@ -697,11 +567,6 @@ namespace Intel.Manageability.Cim.Typed
         public IPS_AdminProvisioningRecord(IWSManClient client)
             : base(client)
         {
-        }
-
-        public static Collection<IPS_AdminProvisioningRecord> Enumerate(IWSManClient client)
-        {
-            return Enumerate<IPS_AdminProvisioningRecord>(client, null);
         }
 
         public bool SecureDNS
@@ -761,11 +626,6 @@ namespace Intel.Manageability.Cim.Typed
             : base(client)
         {
         }
-
-        public static Collection<CIM_HostedService> Enumerate(IWSManClient client)
-        {
-            return Enumerate<CIM_HostedService>(client, null);
-        }
     }
 
     public class AMT_EthernetPortSettings : CimBase
@@ -773,11 +633,6 @@ namespace Intel.Manageability.Cim.Typed
         public AMT_EthernetPortSettings(IWSManClient client)
             : base(client)
         {
-        }
-
-        public static Collection<AMT_EthernetPortSettings> Enumerate(IWSManClient client)
-        {
-            return Enumerate<AMT_EthernetPortSettings>(client, null);
         }
 
         public string MACAddress
@@ -808,19 +663,9 @@ namespace Intel.Manageability.Cim.Typed
         {
         }
 
-        public static Collection<CIM_EthernetPort> Enumerate(IWSManClient client)
-        {
-            return Enumerate<CIM_EthernetPort>(client, null);
-        }
-
         public string DeviceID
         {
             get { return this.Text("DeviceID"); }
-        }
-
-        public bool DeviceIDExist
-        {
-            get { return this.Has("DeviceID"); }
         }
 
         public ushort LinkTechnology
@@ -850,11 +695,6 @@ namespace Intel.Manageability.Cim.Typed
             : base(client)
         {
         }
-
-        public static Collection<CIM_Realizes> Enumerate(IWSManClient client)
-        {
-            return Enumerate<CIM_Realizes>(client, null);
-        }
     }
 
     public class CIM_ElementSettingData : CimBase
@@ -864,19 +704,9 @@ namespace Intel.Manageability.Cim.Typed
         {
         }
 
-        public static Collection<CIM_ElementSettingData> Enumerate(IWSManClient client)
-        {
-            return Enumerate<CIM_ElementSettingData>(client, null);
-        }
-
         public CimReference SettingData
         {
             get { return this.Ref("SettingData"); }
-        }
-
-        public bool SettingDataExist
-        {
-            get { return this.Has("SettingData"); }
         }
 
         public ushort IsCurrent
@@ -896,11 +726,6 @@ namespace Intel.Manageability.Cim.Typed
             : base(client)
         {
         }
-
-        public static Collection<CIM_ComputerSystemPackage> Enumerate(IWSManClient client)
-        {
-            return Enumerate<CIM_ComputerSystemPackage>(client, null);
-        }
     }
 
     public class CIM_LogManagesRecord : CimBase
@@ -908,11 +733,6 @@ namespace Intel.Manageability.Cim.Typed
         public CIM_LogManagesRecord(IWSManClient client)
             : base(client)
         {
-        }
-
-        public static Collection<CIM_LogManagesRecord> Enumerate(IWSManClient client)
-        {
-            return Enumerate<CIM_LogManagesRecord>(client, null);
         }
     }
 
@@ -922,11 +742,6 @@ namespace Intel.Manageability.Cim.Typed
             : base(client)
         {
         }
-
-        public static Collection<CIM_InstalledSoftwareIdentity> Enumerate(IWSManClient client)
-        {
-            return Enumerate<CIM_InstalledSoftwareIdentity>(client, null);
-        }
     }
 
     public class CIM_ElementConformsToProfile : CimBase
@@ -934,11 +749,6 @@ namespace Intel.Manageability.Cim.Typed
         public CIM_ElementConformsToProfile(IWSManClient client)
             : base(client)
         {
-        }
-
-        public static Collection<CIM_ElementConformsToProfile> Enumerate(IWSManClient client)
-        {
-            return Enumerate<CIM_ElementConformsToProfile>(client, null);
         }
     }
 
@@ -948,11 +758,6 @@ namespace Intel.Manageability.Cim.Typed
             : base(client)
         {
         }
-
-        public static Collection<CIM_RegisteredProfile> Enumerate(IWSManClient client)
-        {
-            return Enumerate<CIM_RegisteredProfile>(client, null);
-        }
     }
 
     public class CIM_UseOfLog : CimBase
@@ -960,11 +765,6 @@ namespace Intel.Manageability.Cim.Typed
         public CIM_UseOfLog(IWSManClient client)
             : base(client)
         {
-        }
-
-        public static Collection<CIM_UseOfLog> Enumerate(IWSManClient client)
-        {
-            return Enumerate<CIM_UseOfLog>(client, null);
         }
     }
 
@@ -975,19 +775,9 @@ namespace Intel.Manageability.Cim.Typed
         {
         }
 
-        public static Collection<AMT_SystemPowerScheme> Enumerate(IWSManClient client)
-        {
-            return Enumerate<AMT_SystemPowerScheme>(client, null);
-        }
-
         public string SchemeGUID
         {
             get { return this.Text("SchemeGUID"); }
-        }
-
-        public bool SchemeGUIDExist
-        {
-            get { return this.Has("SchemeGUID"); }
         }
 
         public uint SetPowerScheme() { return this.Invoke("SetPowerScheme", new System.Collections.Generic.Dictionary<string, string[]>(), new System.Collections.Generic.Dictionary<string, string[]>()); }
@@ -1000,19 +790,9 @@ namespace Intel.Manageability.Cim.Typed
         {
         }
 
-        public static Collection<CIM_Battery> Enumerate(IWSManClient client)
-        {
-            return Enumerate<CIM_Battery>(client, null);
-        }
-
         public string DeviceID
         {
             get { return this.Text("DeviceID"); }
-        }
-
-        public bool DeviceIDExist
-        {
-            get { return this.Has("DeviceID"); }
         }
 
         public string ElementName
