@@ -101,25 +101,28 @@ namespace Torritix.Command.vProOutOfBand.Utils.TaskScheduler
 
             /// <summary>
             /// Waits in a detached shell until the start boundary and runs the action, if the task
-            /// file is still there and the end boundary has not passed.
+            /// file is still there (a deleted task stops waiting) and the end boundary has not passed.
             /// </summary>
             private static void Start(string file, TimeTrigger trigger, ExecAction action)
             {
-                DateTime start = DateTime.ParseExact(trigger.StartBoundary, BOUNDARY_FORMAT, CultureInfo.InvariantCulture);
-                int wait = Math.Max(0, (int)Math.Ceiling((start - DateTime.Now).TotalSeconds));
                 string check = string.Format("[ -f '{0}' ]", file);
+                string wait = string.Format("while {0} && [ $(date +%s) -lt {1} ]; do sleep 1; done", check, UnixTime(trigger.StartBoundary));
                 if (!string.IsNullOrEmpty(trigger.EndBoundary))
                 {
-                    DateTime end = DateTime.ParseExact(trigger.EndBoundary, BOUNDARY_FORMAT, CultureInfo.InvariantCulture);
-                    check += string.Format(" && [ $(date +%s) -le {0} ]", (long)(end.ToUniversalTime() - new DateTime(1970, 1, 1)).TotalSeconds);
+                    check += string.Format(" && [ $(date +%s) -le {0} ]", UnixTime(trigger.EndBoundary));
                 }
 
                 string program = action.Path.EndsWith(".exe", StringComparison.OrdinalIgnoreCase) ? "mono '" + action.Path + "'" : "'" + action.Path + "'";
-                string script = string.Format("sleep {0}; {1} && cd '{2}' && exec {3} {4}", wait, check, action.WorkingDirectory, program, action.Arguments);
+                string script = string.Format("exec </dev/null >/dev/null 2>&1; {0}; {1} && cd '{2}' && exec {3} {4}", wait, check, action.WorkingDirectory, program, action.Arguments);
                 ProcessStartInfo startInfo = new ProcessStartInfo("setsid", "/bin/sh -c \"" + script.Replace("\"", "\\\"") + "\"");
                 startInfo.UseShellExecute = false;
-                startInfo.RedirectStandardOutput = false;
                 Process.Start(startInfo).Dispose();
+            }
+
+            private static long UnixTime(string boundary)
+            {
+                DateTime time = DateTime.ParseExact(boundary, BOUNDARY_FORMAT, CultureInfo.InvariantCulture);
+                return (long)(time.ToUniversalTime() - new DateTime(1970, 1, 1)).TotalSeconds;
             }
         }
 
