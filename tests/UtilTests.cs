@@ -49,6 +49,7 @@ namespace Torritix.Command.vProOutOfBand.Tests
       [Fact]
       public void ScheduleTaskForLaterRegistersTheExecutionAction()
       {
+         ProgramConfigData.TaskSchedulingEnabled = true;
          DateTime start = DateTime.Now.AddHours(2);
          Assert.True(Scheduler.ScheduleTask(7, false, start, 2, "later"));
 
