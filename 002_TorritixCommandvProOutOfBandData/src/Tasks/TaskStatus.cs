@@ -57,9 +57,6 @@ namespace Torritix.Command.vProOutOfBand.Data.Tasks
         [Description("Waiting for reply")]
         WaitingForReply = 4,
 
-        [Description("Failed")]
-        Failed = 14,
-
         // Names the other parts use for the statuses above. New tasks are Pending.
         Current = Pending,
         Completed = Completed_NoErrors,
@@ -68,6 +65,7 @@ namespace Torritix.Command.vProOutOfBand.Data.Tasks
         SucceededWithErrors = Completed_WithErrors,
         SucceededWithUnavailableAttribute = Completed_WithErrors,
         Cancelled = Canceled,
-        AbortedWithError = Failed
+        Failed = Aborted,
+        AbortedWithError = Aborted
     }
 }
