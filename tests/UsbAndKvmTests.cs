@@ -61,6 +61,17 @@ namespace Torritix.Command.vProOutOfBand.Tests
       }
 
       [Fact]
+      public void DriveIsFoundByItsMountPointAndNotByALetter()
+      {
+         bool removable;
+         string format;
+         Assert.True(new UsbProvisioning().GetDriveInformation("/", out removable, out format));
+         Assert.NotEqual(string.Empty, format);
+         Assert.False(new UsbProvisioning().GetDriveInformation("E:", out removable, out format));
+         Assert.Equal(string.Empty, format);
+      }
+
+      [Fact]
       public void KvmViewerIsStartedWithTheClientAndTheSavedSettings()
       {
          Assert.True(new AccountSetup().Save(string.Empty, "operator", "Op3rator!", string.Empty, "admin", "admin", string.Empty, "false", string.Empty, string.Empty, string.Empty));
