@@ -185,7 +185,7 @@ namespace Intel.Manageability.Simulation
                     return 0;
                 case "GetProvisioningAuditRecord":
                     SimInstance record = c.Instances.First(i => SimulatedClient.IsA(i.ClassName, "IPS_ProvisioningAuditRecord"));
-                    output["ProvisioningTLSMode"] = new[] { "2" };
+                    output["ProvisioningTLSMode"] = new[] { record.Get("ProvisioningTLSMode") ?? "0" };
                     output["SecureDNS"] = new[] { record.Get("SecureDNS") ?? "false" };
                     output["HostInitiated"] = new[] { record.Get("HostInitiated") ?? "false" };
                     output["ProvServerFQDN"] = new[] { record.Get("ProvServerFQDN") ?? string.Empty };
@@ -193,7 +193,7 @@ namespace Intel.Manageability.Simulation
                     output["SelectedHashData"] = new[] { record.Get("SelectedHashData") ?? string.Empty };
                     output["CaCertificateSerials"] = record.Fields.ContainsKey("CaCertificateSerials") ? record.Fields["CaCertificateSerials"] : new string[0];
                     output["IsOemDefault"] = new[] { record.Get("HashIsOemDefault") ?? "false" };
-                    output["IsTimeValid"] = new[] { "true" };
+                    output["IsTimeValid"] = new[] { record.Get("IsTimeValid") ?? "false" };
                     output["ProvServerIP"] = new[] { "0" };
                     output["TlsStartTime"] = new[] { ((uint)(DateTime.Parse(record.Get("CreationTimeStamp")) - new DateTime(1970, 1, 1)).TotalSeconds).ToString() };
                     return 0;
