@@ -30,11 +30,6 @@ namespace Torritix.Command.vProOutOfBand.Tests
          Assert.True(new AccountSetup().Save(string.Empty, "operator", "Op3rator!", string.Empty, "admin", "admin", string.Empty, "false", string.Empty, string.Empty, string.Empty));
       }
 
-      private static void AddSystem(string address)
-      {
-         Assert.True(new Storage(true).SetSystemInfo(new SystemInfo(new Client(address))));
-      }
-
       /// <summary>
       /// A task created through TaskFacade to run now starts Execution.exe; waits for its result.
       /// </summary>
@@ -63,21 +58,24 @@ namespace Torritix.Command.vProOutOfBand.Tests
       [Fact]
       public void PowerTaskCreatedToRunNowIsRunByExecution()
       {
-         AddSystem("127.0.0.41");
-         TaskResults result = RunNow(new ManagePower { PowerCommand = PowerCommand.AMTPowerOff }, "127.0.0.41");
+         TestEnvironment.DiscoverAndAdd("127.0.0.41");
+         string client = TestEnvironment.ClientNames().Single();
+         TaskResults result = RunNow(new ManagePower { PowerCommand = PowerCommand.AMTPowerOff }, client);
 
          Assert.Equal(TaskResultCode.Success, result.ResultCode);
-         Assert.Equal("8", SimulatedClient.Open("127.0.0.41").Instances.First(i => i.ClassName == "CIM_AssociatedPowerManagementService").Get("PowerState"));
+         Assert.Equal(new[] { client }, TestEnvironment.ClientNames());
+         Assert.Equal("8", SimulatedClient.Open(client).Instances.First(i => i.ClassName == "CIM_AssociatedPowerManagementService").Get("PowerState"));
       }
 
       [Fact]
       public void ReportIsRetrievedAndExportedToSpreadsheet()
       {
-         AddSystem("127.0.0.42");
-         Assert.Equal(TaskResultCode.Success, RunNow(new QueryHardwareInventory(), "127.0.0.42").ResultCode);
+         TestEnvironment.DiscoverAndAdd("127.0.0.42");
+         string client = TestEnvironment.ClientNames().Single();
+         Assert.Equal(TaskResultCode.Success, RunNow(new QueryHardwareInventory(), client).ResultCode);
 
          ReportRetrievalStatusType status;
-         HardwareInventoryReportItem item = ReportRetrieval.GetHardwareInventoryReport(new List<Client> { new Client("127.0.0.42") }, out status).Single();
+         HardwareInventoryReportItem item = ReportRetrieval.GetHardwareInventoryReport(new List<Client> { new Client(client) }, out status).Single();
          Assert.Equal(ReportRetrievalStatusType.Success, status);
          Assert.Contains("ST3500418AS", item.HddModelList);
          Assert.Contains(CpuType.Intel_Core_i7_processor, item.ProcessorTypeList);
@@ -92,26 +90,19 @@ namespace Torritix.Command.vProOutOfBand.Tests
          using (SpreadsheetDocument document = SpreadsheetDocument.Open(file, false))
          {
             string[] cells = document.WorkbookPart.WorksheetParts.Single().Worksheet.Descendants<DocumentFormat.OpenXml.Spreadsheet.Cell>().Select(c => c.CellValue.Text).ToArray();
-            Assert.Equal(new[] { "Host", "Disk", "host127-0-0-42", "ST3500418AS" }, cells);
+            // The host as the available systems keep it: the nameless address split at its first dot.
+            Assert.Equal(new[] { "Host", "Disk", "127", "ST3500418AS" }, cells);
          }
       }
 
       [Fact]
       public void DiscoveryFindsTheSimulatedClientsAndAddsThem()
       {
-         var found = new List<DiscoveredSystem>();
-         var done = new ManualResetEvent(false);
-         using (new SimulatedListener(IPAddress.Parse("127.0.0.51")))
-         using (new SimulatedListener(IPAddress.Parse("127.0.0.53")))
-         {
-            new SystemDiscovery().StartSearch(s => { lock (found) found.Add(s); }, e => { }, c => done.Set(), false, "127.0.0.50", "127.0.0.54");
-            Assert.True(done.WaitOne(30000));
-         }
-
+         // 127.0.0.52 has no AMT; the addresses have no DNS name here, so each stands as its name.
+         List<DiscoveredSystem> found = TestEnvironment.DiscoverAndAdd("127.0.0.51", "127.0.0.53");
          Assert.Equal(new[] { "127.0.0.51", "127.0.0.53" }, found.Select(s => s.IPAddress).OrderBy(a => a));
          Assert.All(found, s => Assert.Equal("7.1", s.AmtVersion));
-         Assert.Equal(SystemDiscoveryAddResultType.Success, new SystemDiscovery().AddToAvailableSystems(false, found));
-         Assert.Equal(new[] { "host127-0-0-51", "host127-0-0-53" }, SccmSystemFacade.GetSccmSystems().Select(s => s.HostName).OrderBy(h => h));
+         Assert.Equal(new[] { "127.0.0.51", "127.0.0.53" }, TestEnvironment.ClientNames());
 
          new SystemDiscovery().RemoveFromAvailableSystems(found.Take(1));
          Assert.Single(SccmSystemFacade.GetSccmSystems());

@@ -1,7 +1,16 @@
 namespace Torritix.Command.vProOutOfBand.Tests
 {
    using System;
+   using System.Collections.Generic;
    using System.IO;
+   using System.Linq;
+   using System.Net;
+   using System.Threading;
+   using Intel.Manageability.Simulation;
+   using Torritix.Command.vProOutOfBand.Core;
+   using Torritix.Command.vProOutOfBand.Core.Repository;
+   using Torritix.Command.vProOutOfBand.Defs;
+   using Xunit;
 
    /// <summary>
    /// One folder per test run for Mono's file registry, ProgramData and the Task Scheduler
@@ -39,6 +48,31 @@ namespace Torritix.Command.vProOutOfBand.Tests
          Utils.Settings.ProgramConfigData.DBConnString = "Data Source=" + file + ";Persist Security Info=False";
          Utils.Settings.ProgramConfigData.LogLevel = CommonFramework.Logging.LogLevelEnum.DEBUG;
          return file;
+      }
+
+      /// <summary>
+      /// Discovery over the addresses from the first to the last, with the simulated clients' web
+      /// servers on the given ones; what it finds is added to the available systems.
+      /// </summary>
+      public static List<DiscoveredSystem> DiscoverAndAdd(params string[] addresses)
+      {
+         var found = new List<DiscoveredSystem>();
+         var done = new ManualResetEvent(false);
+         List<SimulatedListener> listeners = addresses.Select(a => new SimulatedListener(IPAddress.Parse(a))).ToList();
+         new SystemDiscovery().StartSearch(s => { lock (found) found.Add(s); }, e => { }, c => done.Set(), false, addresses.First(), addresses.Last());
+         Assert.True(done.WaitOne(30000));
+         listeners.ForEach(l => l.Dispose());
+         Assert.Equal(SystemDiscoveryAddResultType.Success, new SystemDiscovery().AddToAvailableSystems(false, found));
+         return found;
+      }
+
+      /// <summary>
+      /// The available systems named as the console's client selection names them
+      /// (ClientSystem.Name: host "." domain).
+      /// </summary>
+      public static string[] ClientNames()
+      {
+         return SccmSystemFacade.GetSccmSystems().Select(s => s.HostName + "." + s.DomainName).OrderBy(n => n).ToArray();
       }
 
       /// <summary>

@@ -2,6 +2,7 @@ namespace Torritix.Command.vProOutOfBand.Tests
 {
    using System;
    using System.IO;
+   using System.Linq;
    using System.Security.Cryptography;
    using System.Security.Cryptography.X509Certificates;
    using System.Threading;
@@ -79,7 +80,8 @@ namespace Torritix.Command.vProOutOfBand.Tests
          string log = Environment.GetEnvironmentVariable("KVMVIEW_LOG");
          File.Delete(log);
 
-         Assert.True(KVMFacade.EstablishKVMSession(new Client("127.0.0.61"), new UserKVMSettings { VideoOutput = VideoOutputType.Secondary, UserConsent = true }));
+         TestEnvironment.DiscoverAndAdd("127.0.0.61");
+         Assert.True(KVMFacade.EstablishKVMSession(new Client(TestEnvironment.ClientNames().Single()), new UserKVMSettings { VideoOutput = VideoOutputType.Secondary, UserConsent = true }));
 
          for (int i = 0; i < 100 && !File.Exists(log); i++)
          {

@@ -1,5 +1,6 @@
 // STAND-IN for the AMT firmware of each client, behind the stand-in for Intel's AMT SDK.
-// One simulated client per host name or address: a store of CIM instances (class, keys,
+// One simulated client per address (a host name reaches the client of the address it resolves
+// to; one that does not resolve is unreachable): a store of CIM instances (class, keys,
 // properties) and associations (instances whose reference properties point at others), seeded on
 // first contact with one plain default client (SimulatedSeed) and kept in a file per client under
 // the folder that AMT_SIMULATOR_DIR names (default <temp>/amt-simulator), so that one run and a
@@ -101,10 +102,12 @@ namespace Intel.Manageability.Simulation
         }
 
         /// <summary>
-        /// The client of a host, as its file keeps it; seeded on first contact.
+        /// The client of a host, as its file keeps it; seeded on first contact. A DNS name reaches
+        /// the client of the address that it resolves to.
         /// </summary>
         public static SimulatedClient Open(string host)
         {
+            host = AddressOf(host);
             lock (FileLock)
             using (Lock(host))
             {
@@ -158,6 +161,21 @@ namespace Intel.Manageability.Simulation
                         i.Fields.Select(f => new XElement("field", new XAttribute("name", f.Key), f.Value.Select(v => new XElement("v", v)))),
                         i.Refs.Select(r => new XElement("ref", new XAttribute("name", r.Key), new XAttribute("id", r.Value))))))
                     .Save(FileOf(this.Host));
+            }
+        }
+
+        /// <summary>
+        /// The IPv4 address of a host name or address; a name that does not resolve is unreachable.
+        /// </summary>
+        private static string AddressOf(string host)
+        {
+            try
+            {
+                return System.Net.Dns.GetHostAddresses(host).First(a => a.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork).ToString();
+            }
+            catch (Exception e)
+            {
+                throw new WSManException("Unable to connect to the remote server: " + e.Message);
             }
         }
 

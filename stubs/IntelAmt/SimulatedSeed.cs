@@ -33,7 +33,10 @@ namespace Intel.Manageability.Simulation
             string[] device = { "CreationClassName", "DeviceID", "SystemCreationClassName", "SystemName" };
             string[] instance = { "InstanceID" };
             string[] tag = { "CreationClassName", "Tag" };
-            string name = "host" + host.Replace('.', '-');
+            // AMT's host and domain name: the name this machine resolves for the address, split at
+            // the first dot; none where the address has no name.
+            string name = System.Net.Dns.GetHostEntry(System.Net.IPAddress.Parse(host)).HostName;
+            string[] dns = name == host ? new[] { string.Empty, string.Empty } : name.Split(new[] { '.' }, 2);
 
             SimInstance amt = c.Add("CIM_ComputerSystem", system, "CreationClassName", "CIM_ComputerSystem", "Name", "Intel(r) AMT", "ElementName", "Intel(r) AMT Subsystem", "Dedicated", "14");
             SimInstance host1 = c.Add("CIM_ComputerSystem", system, "CreationClassName", "CIM_ComputerSystem", "Name", "ManagedSystem", "ElementName", "Managed System", "Dedicated", "32");
@@ -42,7 +45,7 @@ namespace Intel.Manageability.Simulation
 
             c.Link("CIM_InstalledSoftwareIdentity", "System", host1, "InstalledSoftware", c.Add("CIM_SoftwareIdentity", instance, "InstanceID", "AMT FW Core Version", "VersionString", "7.1.20"));
             c.Link("CIM_InstalledSoftwareIdentity", "System", host1, "InstalledSoftware", c.Add("CIM_SoftwareIdentity", instance, "InstanceID", "Build Number", "VersionString", "1040"));
-            c.Add("AMT_GeneralSettings", instance, "InstanceID", "Intel(r) AMT: General Settings", "HostName", name, "DomainName", "example.test");
+            c.Add("AMT_GeneralSettings", instance, "InstanceID", "Intel(r) AMT: General Settings", "HostName", dns[0], "DomainName", dns.Length > 1 ? dns[1] : string.Empty);
             c.Add("CIM_BIOSElement", new[] { "Name", "SoftwareElementID", "SoftwareElementState", "TargetOperatingSystem", "Version" }, "Name", "Primary BIOS", "SoftwareElementID", "Primary BIOS", "SoftwareElementState", "2", "TargetOperatingSystem", "66", "Version", "A07");
             c.Link("CIM_ComputerSystemPackage", "Antecedent", c.Add("CIM_Chassis", tag, "CreationClassName", "CIM_Chassis", "Tag", "CIM_Chassis", "Model", "OptiPlex 980", "SerialNumber", "SVC" + host.Replace(".", string.Empty), "ChassisPackageType", "3"), "Dependent", host1);
 
