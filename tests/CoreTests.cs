@@ -138,14 +138,29 @@ namespace Torritix.Command.vProOutOfBand.Tests
          ProgramConfigData.TaskSchedulingEnabled = false;
          Storage storage = new Storage(true);
          int later = TaskFacade.CreateTask(new ManagePower { PowerCommand = PowerCommand.AMTPowerOn, Description = "later", ScheduledTime = DateTime.Now.AddHours(1), Clients = new List<Client> { new Client("127.0.0.43") } });
-         int failed = TaskFacade.CreateTask(new ManagePower { PowerCommand = PowerCommand.AMTPowerOn, Description = "failed", ScheduledTime = DateTime.Now.AddHours(-1), Clients = new List<Client> { new Client("127.0.0.43") } });
+         int failed = TaskFacade.CreateTask(new ManagePower { PowerCommand = PowerCommand.AMTPowerOn, Description = "failed", ScheduledTime = DateTime.Now.AddHours(-1), Clients = new List<Client> { new Client("127.0.0.43"), new Client("127.0.0.44") } });
          Assert.True(storage.SetTaskStatus(failed, TaskStatus.Completed_WithErrors));
+         Assert.True(storage.SetTaskResults(failed, new TaskResults("127.0.0.43", TaskResultCode.Success)));
+         int completed = TaskFacade.CreateTask(new ManagePower { PowerCommand = PowerCommand.AMTPowerOn, Description = "completed", ScheduledTime = DateTime.Now.AddHours(-1), Clients = new List<Client> { new Client("127.0.0.43") } });
+         Assert.True(storage.SetTaskStatus(completed, TaskStatus.Completed));
+         Assert.True(storage.SetTaskResults(completed, new TaskResults("127.0.0.43", TaskResultCode.Success)));
+         int held = TaskFacade.CreateTask(new ManagePower { PowerCommand = PowerCommand.AMTPowerOn, Description = "held", ScheduledTime = DateTime.Now.AddHours(1), Clients = new List<Client> { new Client("127.0.0.43") } });
+         Assert.True(storage.SetTaskStatus(held, TaskStatus.OnHold));
 
+         // Every status the console offers Cancel for (Pending, On Hold) and Rerun for (errored,
+         // completed, cancelled) is accepted.
          Assert.Equal(TaskStatus.Canceled, TaskQueueData.CancelTask(later).Status);
+         Assert.Equal(TaskStatus.Canceled, TaskQueueData.CancelTask(held).Status);
          Assert.Equal(TaskStatus.Pending, TaskQueueData.ReRunTask(failed).Status);
+         Assert.Equal(TaskStatus.Pending, TaskQueueData.ReRunTask(completed).Status);
+         Assert.Equal(TaskStatus.Pending, TaskQueueData.ReRunTask(later).Status);
+
+         // An errored task reruns its failed clients only; a completed one reruns them all.
+         Assert.Equal(TaskResultCode.Success, TaskFacade.GetTaskResults(failed).Single(r => r.NetworkAddress == "127.0.0.43").ResultCode);
+         Assert.NotEqual(TaskResultCode.Success, TaskFacade.GetTaskResults(completed).Single().ResultCode);
 
          ICollection<Task> queue = TaskQueueData.GetTasksList();
-         Assert.Equal(TaskStatus.Canceled, queue.Single(t => t.TaskID == later).Status);
+         Assert.Equal(TaskStatus.Canceled, queue.Single(t => t.TaskID == held).Status);
          Assert.Equal(TaskStatus.Pending, queue.Single(t => t.TaskID == failed).Status);
       }
    }

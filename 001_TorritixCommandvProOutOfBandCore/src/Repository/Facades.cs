@@ -161,10 +161,11 @@ namespace Torritix.Command.vProOutOfBand.Core.Repository
 
             try
             {
-                // A task that is already cancelled is rerun without cancelling it again.
-                bool skipCancel = task.Status == Data.Tasks.TaskStatus.Cancelled ? true : false;
+                // A completed or cancelled task has no failed clients to pick out, so all its
+                // clients are rerun; an errored or aborted one reruns only its failed clients.
+                bool rerunAll = task.Status == Data.Tasks.TaskStatus.Completed || task.Status == Data.Tasks.TaskStatus.Cancelled;
 
-                result = storage.RerunTask(task.TaskID, DateTime.Now, skipCancel);
+                result = storage.RerunTask(task.TaskID, DateTime.Now, rerunAll);
                 // On failure the out value is null and the method returns false.
                 updatedTask = result ? storage.GetTask(task.TaskID) : null;
 

@@ -121,13 +121,13 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
             if (task != null)
             {
                 // Failed, SucceededWithErrors and SucceededWithUnavailableAttribute tasks always
-                // rerun, while Succeeded needs rerunAll. Any other status leaves the record
-                // untouched and returns false. When a rerun happens, scheduledTime must have a
-                // value, since .Value throws InvalidOperationException for null.
+                // rerun, while Succeeded and Cancelled need rerunAll. Any other status leaves the
+                // record untouched and returns false. When a rerun happens, scheduledTime must have
+                // a value, since .Value throws InvalidOperationException for null.
                 if (task.Status == (byte)TaskStatus.SucceededWithUnavailableAttribute ||
                     task.Status == (byte)TaskStatus.Failed ||
                     task.Status == (byte)TaskStatus.SucceededWithErrors ||
-                    (task.Status == (byte)TaskStatus.Succeeded && rerunAll == true))
+                    ((task.Status == (byte)TaskStatus.Succeeded || task.Status == (byte)TaskStatus.Cancelled) && rerunAll == true))
                 {
                     // Reset the task record status before resubmitting.
                     task.Scheduled_time = scheduledTime.Value;

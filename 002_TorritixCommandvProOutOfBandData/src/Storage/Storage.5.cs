@@ -161,9 +161,9 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
             Torritix_OOBTasks taskRec = getTaskRecord(dc, taskID);
             if (taskRec != null)
             {
-                // Only these three states can be canceled. Tasks in any other state are left
+                // Only these four states can be canceled. Tasks in any other state are left
                 // untouched.
-                if (taskRec.Status == (byte)TaskStatus.Pending || taskRec.Status == (byte)TaskStatus.WaitingForReply || taskRec.Status == (byte)TaskStatus.Running)
+                if (taskRec.Status == (byte)TaskStatus.OnHold || taskRec.Status == (byte)TaskStatus.Pending || taskRec.Status == (byte)TaskStatus.WaitingForReply || taskRec.Status == (byte)TaskStatus.Running)
                 {
                     taskRec.Status = (byte)TaskStatus.Canceled;
                     Log.Write(LogLevelEnum.INFO, "STORG-CCT1: Changing task status to canceled");
