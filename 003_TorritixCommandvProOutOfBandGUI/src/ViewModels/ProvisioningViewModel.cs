@@ -290,7 +290,7 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
             get { return _usbDrivePath; }
             // Each assignment runs the USB check and then EvalSelections, including the
             // assignments from Initialize and from the catch in ValidateUsbDrivePath.
-            private set { _usbDrivePath = value; RaisePropertyChanged<string>(() => this.UsbDrivePath); ValidateUsbDrivePath(); }
+            set { _usbDrivePath = value; RaisePropertyChanged<string>(() => this.UsbDrivePath); ValidateUsbDrivePath(); }
         }
 
         /// <summary>

@@ -379,9 +379,9 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
                     case SystemDiscoveryActionType.OnlyAddNew:
                     case SystemDiscoveryActionType.AddUpdate:
 
-                        // The Boolean clears every available system before adding; adding never
-                        // does (Clear removes the selected systems below).
-                        SystemDiscoveryAddResultType result = discovery.AddToAvailableSystems(false, clients);
+                        // The Boolean asks the discovery layer to update existing entries as well
+                        // as add new ones; only AddUpdate sets it.
+                        SystemDiscoveryAddResultType result = discovery.AddToAvailableSystems(Action == SystemDiscoveryActionType.AddUpdate, clients);
 
                         switch (result)
                         {

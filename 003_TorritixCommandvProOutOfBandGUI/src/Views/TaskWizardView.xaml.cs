@@ -1,3 +1,4 @@
+using System.Windows;
 using System.Windows.Controls;
 
 namespace Torritix.Command.vProOutOfBand.GUI.Views
@@ -12,6 +13,16 @@ namespace Torritix.Command.vProOutOfBand.GUI.Views
             InitializeComponent();
         }
 
-        public object Page { get; set; }
+        /// <summary>
+        /// A dependency property, so that the view's binding sees the page that MainWindow sets
+        /// after InitializeComponent.
+        /// </summary>
+        public static readonly DependencyProperty PageProperty = DependencyProperty.Register("Page", typeof(object), typeof(TaskWizardView));
+
+        public object Page
+        {
+            get { return GetValue(PageProperty); }
+            set { SetValue(PageProperty, value); }
+        }
     }
 }
