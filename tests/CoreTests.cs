@@ -5,7 +5,6 @@ namespace Torritix.Command.vProOutOfBand.Tests
    using System.Data;
    using System.IO;
    using System.Linq;
-   using System.Net;
    using System.Threading;
    using DocumentFormat.OpenXml.Packaging;
    using Intel.Manageability.Simulation;
