@@ -145,6 +145,12 @@ namespace Torritix.Command.vProOutOfBand.Tests
          Assert.True(storage.SetTaskResults(completed, new TaskResults("127.0.0.43", TaskResultCode.Success)));
          int held = TaskFacade.CreateTask(new ManagePower { PowerCommand = PowerCommand.AMTPowerOn, Description = "held", ScheduledTime = DateTime.Now.AddHours(1), Clients = new List<Client> { new Client("127.0.0.43") } });
          Assert.True(storage.SetTaskStatus(held, TaskStatus.OnHold));
+         int wipe = TaskFacade.CreateTask(new RetrieveHdd { Description = "wipe status", ScheduledTime = DateTime.Now.AddHours(5), Clients = new List<Client> { new Client("127.0.0.43") } });
+
+         // Edit puts the task on hold; saving it under its ID stores the change and makes it Pending.
+         Assert.True(TaskQueueData.UpdateTaskStatus(wipe, true));
+         Assert.Equal(wipe, TaskFacade.CreateTask(new RetrieveHdd { TaskID = wipe, Description = "edited", ScheduledTime = DateTime.Now.AddHours(5), Clients = new List<Client> { new Client("127.0.0.44") } }));
+         Assert.Equal("127.0.0.44", TaskFacade.GetTaskResults(wipe).Single().NetworkAddress);
 
          // Every status the console offers Cancel for (Pending, On Hold) and Rerun for (errored,
          // completed, cancelled) is accepted.
@@ -161,6 +167,8 @@ namespace Torritix.Command.vProOutOfBand.Tests
          ICollection<Task> queue = TaskQueueData.GetTasksList();
          Assert.Equal(TaskStatus.Canceled, queue.Single(t => t.TaskID == held).Status);
          Assert.Equal(TaskStatus.Pending, queue.Single(t => t.TaskID == failed).Status);
+         Assert.Equal(TaskStatus.Pending, queue.Single(t => t.TaskID == wipe).Status);
+         Assert.Equal("edited", queue.Single(t => t.TaskID == wipe).Description);
       }
    }
 }

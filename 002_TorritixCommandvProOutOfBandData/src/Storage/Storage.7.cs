@@ -548,8 +548,6 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
                 // Determine if the schedule requires updating...
                 bool updateSchedule = (taskInfo.Scheduled_time != task.ScheduledTime || task.RunNow);
 
-                // RetrieveHDD has no case here, so updating such a task falls to the default
-                // branch, leaves result false and changes no rows.
                 switch( task.TaskType )
                 {
                     case TaskType.ConfigureIntelManageability:
@@ -583,8 +581,9 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
                         }
 
                     case TaskType.WipeHDD:
+                    case TaskType.RetrieveHDD:
                         {
-                            result = updateWipeHdd(dc, (WipeHdd) task);
+                            result = updateWipeHdd(dc, task);
                             break;
                         }
                     case TaskType.QueryIntelManageability:
@@ -893,12 +892,12 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
         }
 
         /// <summary>
-        /// Update WipeHDD
+        /// Update WipeHDD or RetrieveHDD
         /// </summary>
         /// <param name="dc"></param>
         /// <param name="task"></param>
         /// <returns></returns>
-        private bool updateWipeHdd(TorritixAMTPlugin dc, WipeHdd task)
+        private bool updateWipeHdd(TorritixAMTPlugin dc, Task task)
         {
             bool result = true;
 
