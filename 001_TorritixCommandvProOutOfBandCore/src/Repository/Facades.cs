@@ -240,10 +240,9 @@ namespace Torritix.Command.vProOutOfBand.Core.Repository
 
             Log.Write(LogLevelEnum.Error, "RPOSIT-PRN1: Prepairing print");
             PrintDialog printDialog = new PrintDialog();
-            // The document is printed even when the user cancels the dialog, because its result is
-            // not checked.
-            printDialog.ShowDialog();
-            printDialog.PrintDocument(((IDocumentPaginatorSource)document).DocumentPaginator, printCaption);
+            // The document is printed only when the user confirms the dialog.
+            if (printDialog.ShowDialog() == true)
+                printDialog.PrintDocument(((IDocumentPaginatorSource)document).DocumentPaginator, printCaption);
         }
     }
 }
