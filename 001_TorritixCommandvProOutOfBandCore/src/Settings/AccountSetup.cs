@@ -215,13 +215,14 @@ namespace Torritix.Command.vProOutOfBand.Core.Settings
             {
                 System.Data.Sql.SqlDataSourceEnumerator instance = System.Data.Sql.SqlDataSourceEnumerator.Instance;
                 System.Data.DataTable table = instance.GetDataSources();
-                // The distinct ServerName view keeps one row per machine. Two instances on SRV1
-                // give a single "SRV1".
-                System.Data.DataTable result = table.DefaultView.ToTable(true, "ServerName");
+                // The distinct ServerName and InstanceName view keeps one row per instance. A
+                // named instance on SRV1 is given as "SRV1\INST".
+                System.Data.DataTable result = table.DefaultView.ToTable(true, "ServerName", "InstanceName");
 
                 foreach (System.Data.DataRow row in result.Rows)
                 {
-                    sqlCollection.Add(row["ServerName"].ToString());
+                    string instanceName = row["InstanceName"].ToString();
+                    sqlCollection.Add(string.IsNullOrEmpty(instanceName) ? row["ServerName"].ToString() : row["ServerName"].ToString() + "\\" + instanceName);
                 }
             }
             catch (Exception ex)
