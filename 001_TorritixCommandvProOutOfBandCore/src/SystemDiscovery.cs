@@ -267,7 +267,7 @@ namespace Torritix.Command.vProOutOfBand.Core
                 SearchResultCollection results = _directorySearcher.FindAll();
                 _directorySearcher.Dispose();
                 
-                SortedList blist_IP_hostname = new SortedList();
+                SortedList blist_IP_hostname = new SortedList(new IPAddressTextComparer());
                 foreach (SearchResult result in results)
                 {
 
@@ -442,6 +442,30 @@ namespace Torritix.Command.vProOutOfBand.Core
             // runs the search. The address range matters only when isDNS is false.
             SystemDiscovery systemDiscovery = new SystemDiscovery(this._discoveryProgressCallBack = progress, this._discoveryCompleteCallback = complete, this._discoveryErrorCallback = error);
             systemDiscovery.DiscoverExecute(isDNS,  ipStartAddress,  ipEndAddress);
+        }
+
+        /// <summary>
+        /// Orders IP address strings by their numeric address bytes.
+        /// </summary>
+        private class IPAddressTextComparer : IComparer
+        {
+            public int Compare(object x, object y)
+            {
+                byte[] a = System.Net.IPAddress.Parse((string)x).GetAddressBytes();
+                byte[] b = System.Net.IPAddress.Parse((string)y).GetAddressBytes();
+                if (a.Length != b.Length)
+                {
+                    return a.Length.CompareTo(b.Length);
+                }
+                for (int i = 0; i < a.Length; i++)
+                {
+                    if (a[i] != b[i])
+                    {
+                        return a[i].CompareTo(b[i]);
+                    }
+                }
+                return 0;
+            }
         }
     }
 }
