@@ -327,11 +327,11 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
 					//Start the command line process of creating setup.bin which include hash
 					using (Process cmd = Process.Start(process))
 					{
+						//Read the error output if any, alongside the standard output
+						cmd.BeginErrorReadLine();
+
 						//Any terminal error thrown by USBFile.exe will be read here as standardOutStr
 						string standardOutStr = cmd.StandardOutput.ReadToEnd();
-
-						//Read the error output if any
-						cmd.StandardError.ReadToEnd();
 
 						//Wait until process is completed
 						cmd.WaitForExit();
