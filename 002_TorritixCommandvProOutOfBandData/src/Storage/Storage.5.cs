@@ -129,13 +129,13 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
             {
                 // ExecuteCommand sends {0}..{6} as positional parameters, not as formatted text.
                 // The array order must match the placeholders.
-                dc.ExecuteCommand("insert into Torritix_OOBTaskList(CategoryID,Task,Description,Status,Client,Selected,ScheduledTime) values({0},{1},{2},{3},{4},{5},{6}) ", new object[] { cl.CategoryID, cl.Task, cl.Description, cl.Status, cl.CategoryID, cl.Selected, cl.ScheduledTime });
+                dc.ExecuteCommand("insert into Torritix_OOBTaskList(CategoryID,Task,Description,Status,Client,Selected,ScheduledTime) values({0},{1},{2},{3},{4},{5},{6}) ", new object[] { cl.CategoryID, cl.Task, cl.Description, cl.Status, cl.Client, cl.Selected, cl.ScheduledTime });
             }
             else
             {
                 // {0} appears only in the where clause here, so the array keeps the same order as
                 // the insert.
-                dc.ExecuteCommand("update Torritix_OOBTaskList set Task={1},Description={2},Status={3},Client={4},Selected={5},ScheduledTime={6} where CategoryID={0} ", new object[] { cl.CategoryID, cl.Task, cl.Description, cl.Status, cl.CategoryID, cl.Selected, cl.ScheduledTime });
+                dc.ExecuteCommand("update Torritix_OOBTaskList set Task={1},Description={2},Status={3},Client={4},Selected={5},ScheduledTime={6} where CategoryID={0} ", new object[] { cl.CategoryID, cl.Task, cl.Description, cl.Status, cl.Client, cl.Selected, cl.ScheduledTime });
             }
 
             enableLogging = this.EnableLogging;
