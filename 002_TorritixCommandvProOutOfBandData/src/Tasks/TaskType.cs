@@ -29,13 +29,13 @@ namespace Torritix.Command.vProOutOfBand.Data.Tasks
         /// <summary>
         /// Configure BIOS Password
         /// </summary>
-        [Description("Power Management")]
+        [Description("BIOS Password Configuration")]
         ConfigureBIOSPassword = 4,
 
         /// <summary>
         /// Manage Power
         /// </summary>
-        [Description("IntelManageability Report")]
+        [Description("Power Management")]
         ManagePower = 5,
 
         /// <summary>
@@ -47,6 +47,7 @@ namespace Torritix.Command.vProOutOfBand.Data.Tasks
         /// <summary>
         /// AMT Report
         /// </summary>
+        [Description("IntelManageability Report")]
         QueryIntelManageability,
 
 
