@@ -84,10 +84,10 @@ namespace Torritix.Command.vProOutOfBand.GUI.Controls
             }
             
             // Hide the currently displayed child
-            if (oldValue != NO_SELECTION)
+            if (oldValue != NO_SELECTION && oldValue < Children.Count)
             {
-                // The old index is not range-checked; if children were removed so that it no
-                // longer exists, this indexer throws.
+                // An old index past the end of the child collection has no child to hide, so it
+                // is skipped.
                 Children[oldValue].Visibility = Visibility.Collapsed;
             }
             
