@@ -85,7 +85,7 @@ namespace Torritix.Command.vProOutOfBand.GUI.Data
         /// </summary>
         public override int GetHashCode()
         {
-            if (!String.IsNullOrEmpty(ServiceTag))
+            if (HasServiceTag())
                 return ServiceTag.GetHashCode();
 
             return Name.GetHashCode();
@@ -99,9 +99,20 @@ namespace Torritix.Command.vProOutOfBand.GUI.Data
             if (Object.ReferenceEquals(this, obj))
                 return true;
 
-            // Equality compares only hash codes, so any two objects whose hashes collide count as
-            // equal, including objects of other types.
-            return GetHashCode() == obj.GetHashCode();
+            // Equality compares the same identity used by GetHashCode: service tag when known,
+            // otherwise Name. Objects of other types are never equal.
+            ClientSystem other = obj as ClientSystem;
+            if (other == null || HasServiceTag() != other.HasServiceTag())
+                return false;
+
+            return HasServiceTag()
+                ? String.Equals(ServiceTag, other.ServiceTag)
+                : String.Equals(Name, other.Name);
+        }
+
+        private bool HasServiceTag()
+        {
+            return !String.IsNullOrEmpty(ServiceTag) && ServiceTag != UNKNOWN;
         }
 
         /// <summary>
