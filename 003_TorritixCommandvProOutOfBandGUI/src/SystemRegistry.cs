@@ -309,7 +309,7 @@ namespace Torritix.Command.vProOutOfBand.GUI
             {
                return new List<string>(rootKey.GetSubKeyNames());
             }
-            using (RegistryKey subKey = rootKey.OpenSubKey(regLoc.Key, true))
+            using (RegistryKey subKey = rootKey.OpenSubKey(regLoc.Key))
             {
                if (subKey == null)
                {
@@ -338,7 +338,7 @@ namespace Torritix.Command.vProOutOfBand.GUI
             {
                return new List<string>(rootKey.GetValueNames());
             }
-            using (RegistryKey subKey = rootKey.OpenSubKey(regLoc.Key, true))
+            using (RegistryKey subKey = rootKey.OpenSubKey(regLoc.Key))
             {
                if (subKey == null)
                {
@@ -389,8 +389,12 @@ namespace Torritix.Command.vProOutOfBand.GUI
                // GetValueKind throws when the named value does not exist.
                return rootKey.GetValueKind(regLoc.Value);
             }
-            using (RegistryKey subKey = rootKey.OpenSubKey(regLoc.Key, true))
+            using (RegistryKey subKey = rootKey.OpenSubKey(regLoc.Key))
             {
+               if (subKey == null)
+               {
+                  throw new SystemException("Registry Key Path Invalid");
+               }
                return subKey.GetValueKind(regLoc.Value);
             }
          }
