@@ -18,8 +18,7 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
     public class BootOrderDeviceViewModel : ViewModel
     {
         /// <summary>
-        /// The event is never raised from within this class: the IsSelected setter does not call
-        /// SelectionChanged.
+        /// The event is raised by the IsSelected setter through SelectionChanged.
         /// </summary>
         public event EventHandler OnSelectionChanged;
         /// <summary>
@@ -33,12 +32,12 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
         /// Creates an instance of the BootOrderDeviceViewModel class
         /// </summary>
         /// <param name="device">device - device type for this instance</param>
-        /// <param name="isSelected">isSelected - not used; devices start selected</param>
+        /// <param name="isSelected">isSelected - initial selection state; devices start selected by default</param>
         public BootOrderDeviceViewModel(BootOrderDeviceType device, bool isSelected = true)
         {
-            // The isSelected argument is ignored, so every device starts selected through the
-            // field initializer.
+            // The isSelected argument sets the initial selection state.
             Device = device;
+            _isSelected = isSelected;
         }
         #endregion
 
@@ -80,6 +79,7 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
             {
                 _isSelected = value;
                 RaisePropertyChanged(() => IsSelected);
+                SelectionChanged();
             }
         }
         /// <summary>
