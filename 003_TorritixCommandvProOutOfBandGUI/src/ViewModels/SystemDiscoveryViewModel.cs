@@ -249,13 +249,12 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
         private void Discover_Progress(DiscoveredSystem client)
         {
             // Splits on the first dot only, so "pc1.corp.example" gives "pc1" and "corp.example".
-            // A host name with no dot leaves only one part and names[1] throws on this callback
-            // thread.
+            // A host name with no dot leaves only one part and gets an empty domain name.
             var names = client.HostName.Split(new char[] { '.' }, 2);
 
             String name = names[0].ToString();
 
-            String domainname = names[1].ToString();
+            String domainname = names.Length > 1 ? names[1].ToString() : String.Empty;
 
 
             var v = new ClientSystem(name, domainname, string.Empty, string.Empty, string.Empty, ClientSystemStatus.New);
@@ -342,12 +341,11 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
         {
             try
             {
-                // Deferred LINQ query, enumerated later on the worker thread, so it reads
-                // SelectedList there; the client name fills both the host name and the IP address
-                // field.
+                // Copied here on the UI thread, so the worker does not read SelectedList; the
+                // client name fills both the host name and the IP address field.
                 IEnumerable<DiscoveredSystem> clients = SelectedList.Select(client =>
                     new DiscoveredSystem(client.Name, String.Empty, client.Name, string.Empty, string.Empty, string.Empty, "true")
-                    );
+                    ).ToList();
 
                 FinishMessage = String.Empty;
 
