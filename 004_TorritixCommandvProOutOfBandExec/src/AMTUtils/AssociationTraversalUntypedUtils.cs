@@ -231,7 +231,7 @@ namespace Torritix.Command.vProOutOfBand.Execution.AMTUtils
             Collection<CimObjectReferencePair> associations = EnumerateAssociated(wsmanClient, EPR, resultClass, associationClass, role, resultRole);
             // An empty result gives a pair with both members null rather than null itself, so
             // callers must check the members.
-            if (associations.Count == 0)
+            if (associations == null || associations.Count == 0)
             {
                 Log.Write(LogLevelEnum.Error, "AMTUTI-GAT1: No instances of found of type: " + resultClass);
                 return new CimObjectReferencePair(null, null);
@@ -249,7 +249,7 @@ namespace Torritix.Command.vProOutOfBand.Execution.AMTUtils
         public static CimObjectReferencePair GetAssociation(IWSManClient wsmanClient, CimReference EPR, string resultClass, string role)
         {
             Collection<CimObjectReferencePair> associations = EnumerateAssociations(wsmanClient, EPR, resultClass, role);
-            if (associations.Count == 0)
+            if (associations == null || associations.Count == 0)
             {
                 Log.Write(LogLevelEnum.Error, "AMTUTI-GAS1: No instances found of type: " + resultClass);
                 return new CimObjectReferencePair(null, null);
