@@ -25,7 +25,7 @@ namespace Torritix.Command.vProOutOfBand.Execution.AMTUtils
         public TaskResults GetSystemInfo(Connection connection, SystemInfo systemInfo)
         {
             Log.Write(LogLevelEnum.FINE, "Querying SystemInfo with connection: " + connection.ToString());
-            // The result starts as Error. Only the two failure branches below replace that code.
+            // The result starts as Error. Success or one of the two failure branches below replace that code.
             TaskResults taskResults = new TaskResults(connection.NetworkAddress, TaskResultCode.Error);
             IWSManClient client = GetWsManClient(connection);
             if (client != null)
@@ -36,6 +36,10 @@ namespace Torritix.Command.vProOutOfBand.Execution.AMTUtils
                 {
                     taskResults.ResultCode = TaskResultCode.Failed;
                     taskResults.ResultDescription = ResultDescription.Default.SYSTEMINFO_ACCESS_ERROR;
+                }
+                else
+                {
+                    taskResults.ResultCode = TaskResultCode.Success;
                 }
             }
             else
