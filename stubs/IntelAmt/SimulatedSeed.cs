@@ -114,7 +114,7 @@ namespace Intel.Manageability.Simulation
             SimInstance bootService = c.Add("CIM_BootService", service, "CreationClassName", "CIM_BootService", "Name", "Intel(r) AMT Boot Service", "SystemCreationClassName", "CIM_ComputerSystem", "SystemName", "Intel(r) AMT");
             c.Link("CIM_ServiceAffectsElement", "AffectedElement", host1, "AffectingElement", bootService);
             string[] sources = { "Hard-Disk", "CD/DVD", "Network", "USB", "Floppy" };
-            foreach (string id in new[] { "Intel(r) AMT: Boot Configuration 0", "Intel(r) AMT:Boot Configuration 1" })
+            foreach (string id in new[] { "Intel(r) AMT: Boot Configuration 0", "Intel(r) AMT: Boot Configuration 1" })
             {
                 string prefix = id.EndsWith("0") ? "CIM_" : "IPS_";
                 SimInstance config = c.Add(prefix + "BootConfigSetting", instance, "InstanceID", id, "ElementName", id, "Role", "2");

@@ -24,7 +24,7 @@ namespace Torritix.Command.vProOutOfBand.Execution.Executor
         private const string BOOTSETTING_REFLASHBIOS = "ReflashBIOS";
         private const string KEY_INSTANCE_ID = "InstanceID";
         private const string ID_BOOT_CONFIG_SETTING_0 = "Intel(r) AMT: Boot Configuration 0";
-        private const string ID_BOOT_CONFIG_SETTING_1 = "Intel(r) AMT:Boot Configuration 1";
+        private const string ID_BOOT_CONFIG_SETTING_1 = "Intel(r) AMT: Boot Configuration 1";
         private const string BOOT_DIAGNOSTIC = "Intel(r) AMT: Force Diagnostic Boot";
         private const string STRUCTURED_BOOT_STRING = "StructuredBootString";
 
@@ -180,10 +180,9 @@ namespace Torritix.Command.vProOutOfBand.Execution.Executor
                 taskResults = BootToDiagnostics(wsmanClient, connection, systemInfo);
             }
 
-            // RegularReboot skips both setup steps and also skips the reboot here, so that option
-            // only logs and returns SUCCESS. The machine restarts only after a successful BIOS or
-            // diagnostics setup.
-            if (taskResults.ResultCode == TaskResultCode.SUCCESS && rebootOption != RebootOption.RegularReboot)
+            // RegularReboot skips both setup steps and only reboots here. The BIOS and diagnostics
+            // options restart the machine only after a successful setup.
+            if (taskResults.ResultCode == TaskResultCode.SUCCESS)
             {
                 GracefulReboot(wsmanClient, connection, taskResults);
             }
