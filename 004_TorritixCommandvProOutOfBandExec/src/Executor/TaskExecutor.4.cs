@@ -141,9 +141,9 @@ namespace Torritix.Command.vProOutOfBand.Execution.Executor
         /// <returns>True if the operation was successful; False otherwise.</returns>
         public bool SetBootSources(IWSManClient wsmanClient, CimReference[] bootSourceSettingRefs)
         {
-            // This starts as true. When no boot configuration object is found, no call is made and
-            // true is returned.
-            bool functionSucceeded = true;
+            // This starts as false. It is set to true only when ChangeBootOrder returns 0, so
+            // false is returned when no boot configuration object is found.
+            bool functionSucceeded = false;
             uint retVal = 0;
 
             //Get boot configuration setting object
@@ -191,6 +191,7 @@ namespace Torritix.Command.vProOutOfBand.Execution.Executor
 
                 if (retVal == 0)
                 {
+                    functionSucceeded = true;
                     Log.Write(LogLevelEnum.Debug, "EXECUT-SBS2: Change Boot Order SUCCESSFUL");
 
                     //Reinitialize Boot source settings, to reflect changes in device boot order
