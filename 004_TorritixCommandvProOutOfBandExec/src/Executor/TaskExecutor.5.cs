@@ -749,8 +749,10 @@ namespace Torritix.Command.vProOutOfBand.Execution.Executor
                 }
                 catch (Exception e)
                 {
-                    // An enumeration failure is only logged. null is returned and taskResults is
-                    // left unchanged.
+                    // An enumeration failure is logged and reported as a BIOS enumeration error,
+                    // and null is returned.
+                    taskResults.ResultCode = TaskResultCode.Error;
+                    taskResults.ResultDescription = ResultDescription.Default.BIOS_ENUMERATION_ERROR;
                     Log.Write(LogLevelEnum.Debug, "EXECUT-EBA7: Error enumerating BIOS" + e.Message);
                 }
             }
