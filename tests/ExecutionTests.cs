@@ -67,7 +67,7 @@ namespace Torritix.Command.vProOutOfBand.Tests
          var tasks = new Dictionary<TaskType, int>();
          tasks[TaskType.ConfigureIntelManageability] = Create(new ConfigureIntelManageability { DesktopPowerPackage = 5 }, 1, client);
          tasks[TaskType.ConfigureBoot] = Create(new ConfigureBoot { BootOrder = new Dictionary<BootDevice, int> { { BootDevice.OnboardNIC, 1 }, { BootDevice.InternalHDD, 2 } }, Persistence = Persistence.Permanent }, 2, client);
-         tasks[TaskType.ConfigureBIOS] = Create(new ConfigureBIOS { SelectedBIOSAttributes = new Dictionary<string, string> { { "WakeOnLan", "Enabled" } }, Reboot = true }, 3, client);
+         tasks[TaskType.ConfigureBIOS] = Create(new ConfigureBIOS { SelectedBIOSAttributes = new Dictionary<string, string> { { "WakeOnLan", "Enabled" }, { "NumLock", "On" } }, Reboot = true }, 3, client);
          tasks[TaskType.ConfigureBIOSPassword] = Create(new ConfigureBIOSPassword { AdminPassword = "Adm1n!pass", AdminPasswordSet = true }, 4, client);
          tasks[TaskType.WipeHDD] = Create(new WipeHdd(), 4, client);
          tasks[TaskType.RetrieveHDD] = Create(new RetrieveHdd(), 5, client);

@@ -25,6 +25,7 @@ namespace Torritix.Command.vProOutOfBand.Execution.Executor
                 // attribute is already at the requested value, that is the result the caller sees.
                 taskResults.ResultCode = TaskResultCode.TASK_COMPLETED_NO_UPDATES;
                 taskResults.ResultDescription = Properties.ResultDescription.Default.NO_CONFIGURATION_CHANGE;
+                bool anyUpdated = false;
                 foreach (System.Collections.Generic.KeyValuePair<string, string> attributes in configuration.SelectedBIOSAttributes)
                 {
                     //this will change depending the user choice
@@ -36,9 +37,8 @@ namespace Torritix.Command.vProOutOfBand.Execution.Executor
                     //and the software will inform users of the unavailable attributes
                     bool errorIfUnsupported = !configuration.ContinueOnUnavailableBiosAttribute;
 
-                    // The same taskResults object is overwritten on every call. After the loop it
-                    // holds the outcome of the last attribute processed, not a summary of all of
-                    // them.
+                    // The same taskResults object is overwritten on every call. A later no-updates
+                    // result is turned back into completed if an earlier attribute was changed.
                     SetBIOSAttribute(connection, 
                         fileName,
                         attributes.Key,
@@ -47,6 +47,15 @@ namespace Torritix.Command.vProOutOfBand.Execution.Executor
                         errorIfUnsupported,
                         biosAttributes,                    
                         taskResults);
+                    if (taskResults.ResultCode == TaskResultCode.TASK_COMPLETED)
+                    {
+                        anyUpdated = true;
+                    }
+                    else if (anyUpdated && taskResults.ResultCode == TaskResultCode.TASK_COMPLETED_NO_UPDATES)
+                    {
+                        taskResults.ResultCode = TaskResultCode.TASK_COMPLETED;
+                        taskResults.ResultDescription = string.Empty;
+                    }
                     // The loop stops at the first attribute whose result is neither completed nor
                     // no-updates. An unsupported attribute only stops it when errorIfUnsupported
                     // set UNSUPPORTED_BIOS_ATTRIBUTE. Otherwise the result code is left as it was
@@ -192,6 +201,7 @@ namespace Torritix.Command.vProOutOfBand.Execution.Executor
                 return;            
             }
 
+            bool verificationFailed = false;
             foreach (System.Collections.Generic.KeyValuePair<string, string> attributes in configuration.SelectedBIOSAttributes)
             {
                 Data.Tasks.BIOSElements Elements = GetBIOSAttributeProperties(biosAttributes, attributes.Key);
@@ -215,8 +225,8 @@ namespace Torritix.Command.vProOutOfBand.Execution.Executor
                         else
                         {
                             // A mismatch sets APPLICATION_ERROR, but the loop keeps going. A later
-                            // attribute with no pending value can overwrite this with
-                            // TASK_COMPLETED.
+                            // attribute with no pending value does not overwrite this.
+                            verificationFailed = true;
                             taskResults.ResultCode = TaskResultCode.APPLICATION_ERROR;
                             taskResults.ResultDescription = Properties.ResultDescription.Default.BIOS_VERIFICATION_FAILURE;
                             Torritix.CommonFramework.Logging.Log.Write(
@@ -227,9 +237,13 @@ namespace Torritix.Command.vProOutOfBand.Execution.Executor
                     }
                     else
                     {
-                        // An empty pending value is treated as completed, even though the log
-                        // reports that the attribute could not be set.
-                        taskResults.ResultCode = TaskResultCode.TASK_COMPLETED;
+                        // An empty pending value is treated as completed, unless an earlier attribute
+                        // failed verification, even though the log reports that the attribute could
+                        // not be set.
+                        if (!verificationFailed)
+                        {
+                            taskResults.ResultCode = TaskResultCode.TASK_COMPLETED;
+                        }
                       
                         Torritix.CommonFramework.Logging.Log.Write(
                                     Torritix.CommonFramework.Logging.LogLevelEnum.DEBUG,
