@@ -38,6 +38,18 @@ namespace Torritix.Command.vProOutOfBand.Tests
          Assert.Contains("os_name", TestEnvironment.Run("sqlite3", "\"" + target + "\" \"PRAGMA table_info(Torritix_OOBSystems)\""));
          Assert.Contains("127.0.0.2", TestEnvironment.Run("sqlite3", "\"" + target + "\" \"SELECT network_address FROM Torritix_OOBSystems\""));
          Assert.DoesNotContain("os_name", TestEnvironment.Run("sqlite3", "\"" + this.oldFile + "\" \"PRAGMA table_info(Torritix_OOBSystems)\""));
+
+         // An event log that takes no new source, as for a user without the rights to register it
+         string eventLog = Environment.GetEnvironmentVariable("MONO_EVENTLOG_TYPE");
+         Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", "local:/proc/no-event-log");
+         try
+         {
+            Assert.Equal(0, UpdateDatabase("silent", "force", "source=" + this.oldFile, "target=" + target));
+         }
+         finally
+         {
+            Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", eventLog);
+         }
       }
 
       [Fact]

@@ -235,7 +235,14 @@ namespace UpdateDatabase
       text.Append(temp);
 
       // Written to the event log even when silent, so a silent run still leaves a record.
-      ApplicationEventLog.WriteEntry(text.ToString(), EventLogEntryType.Error);
+      try
+      {
+        ApplicationEventLog.WriteEntry(text.ToString(), EventLogEntryType.Error);
+      }
+      catch (Exception)
+      {
+        // The event log may be unavailable without rights to register the source.
+      }
 
       if(!__silent)
       {
@@ -256,14 +263,21 @@ namespace UpdateDatabase
         //  make sure source exists ...
         string connectionString = String.Format(CONNECTION_STRING_FORMAT, __sourceDatabaseFile);
 
-        // The source is verified before anything is written, so a damaged file never overwrites an
-        // existing target even with force.
+        // A source in the current format is verified before anything is written, so a damaged file
+        // never overwrites an existing target even with force.
         using (SqlCeEngine engine = new SqlCeEngine(connectionString))
         {
-          if (!engine.Verify())
+          try
+          {
+            if (!engine.Verify())
             {
                 throw new Exception(string.Format("Invalid source database file: \"{0}\"", __sourceDatabaseFile));
             }
+          }
+          catch (SqlCeInvalidDatabaseFormatException)
+          {
+            // An older-format source cannot be verified by this engine before the upgrade.
+          }
         }
 
         // The overwrite flag matches the check in ValidateParameters: without force an existing
@@ -280,7 +294,14 @@ namespace UpdateDatabase
 
         {
             string temp = string.Format("Successfully upgraded \"{0}\" to \"{1}\"", __sourceDatabaseFile, __targetDatabaseFile);
-            ApplicationEventLog.WriteEntry(temp, EventLogEntryType.Information);
+            try
+            {
+                ApplicationEventLog.WriteEntry(temp, EventLogEntryType.Information);
+            }
+            catch (Exception)
+            {
+                // The event log may be unavailable without rights to register the source.
+            }
         }
 
         // Runs after the upgrade so the column is added with the current engine. Executing this
@@ -298,7 +319,14 @@ namespace UpdateDatabase
         }
         {
             string temp = string.Format("Successfully added column 'os_name' to '{0}'", __targetDatabaseFile);
-            ApplicationEventLog.WriteEntry(temp, EventLogEntryType.Information);
+            try
+            {
+                ApplicationEventLog.WriteEntry(temp, EventLogEntryType.Information);
+            }
+            catch (Exception)
+            {
+                // The event log may be unavailable without rights to register the source.
+            }
         }
       }
       catch (Exception ex)

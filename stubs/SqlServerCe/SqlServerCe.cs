@@ -389,4 +389,15 @@ namespace System.Data.SqlServerCe
         {
         }
     }
+
+    /// <summary>
+    /// A file in an older engine's format. SQLite has a single format, so nothing here raises it.
+    /// </summary>
+    public class SqlCeInvalidDatabaseFormatException : SqlCeException
+    {
+        public SqlCeInvalidDatabaseFormatException(string message)
+            : base(message)
+        {
+        }
+    }
 }
