@@ -14,6 +14,7 @@ namespace Torritix.CommonFramework.ExtensionMethods
 
             var propertyMap =
                 from property in properties
+                where property.GetIndexParameters().Length == 0
                 select new { property.Name, Value = property.GetValue(obj, null) };
 
             var propertyAndValues = propertyMap.Select(x => string.Format("{0} = {1}",
