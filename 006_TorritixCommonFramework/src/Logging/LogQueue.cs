@@ -20,6 +20,7 @@ namespace Torritix.CommonFramework.Logging {
         private static uint _queueSizeThreshold = 10;
         private static DateTime _previousFlush = DateTime.Now;
         private static object _lockObject = new object();
+        private static System.Threading.Timer _flushTimer = null;
 
         public uint SecondsBetweenFlushes {
             get {
@@ -28,6 +29,9 @@ namespace Torritix.CommonFramework.Logging {
             set {
                 if (value > 0) {
                     _secondsBetweenFlushes = value;
+                    if (_flushTimer != null) {
+                        _flushTimer.Change(TimeSpan.FromSeconds(value), TimeSpan.FromSeconds(value));
+                    }
                 }
             }
         }
@@ -45,6 +49,21 @@ namespace Torritix.CommonFramework.Logging {
 
         private LogQueue(string logPath) {
             _logPath = logPath;
+            _flushTimer = new System.Threading.Timer(FlushPending, null,
+                TimeSpan.FromSeconds(_secondsBetweenFlushes), TimeSpan.FromSeconds(_secondsBetweenFlushes));
+            AppDomain.CurrentDomain.ProcessExit += (sender, e) => FlushPending(null);
+        }
+
+        private void FlushPending(object state) {
+            lock (_logEntryQueue) {
+                if (_logEntryQueue.Count > 0) {
+                    try {
+                        Flush();
+                    } catch (Exception) {
+                        // Entries that were not written stay queued for the next flush.
+                    }
+                }
+            }
         }
 
         ~LogQueue() {
@@ -82,8 +101,8 @@ namespace Torritix.CommonFramework.Logging {
 
                 lock (_lockObject) {
                     if (_singletonInstance == null) {
-                        _singletonInstance = new LogQueue(logPath);
                         _logEntryQueue = new Queue<string>();
+                        _singletonInstance = new LogQueue(logPath);
                     }
                 }
             }
