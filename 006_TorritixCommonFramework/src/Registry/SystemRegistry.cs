@@ -171,7 +171,7 @@ namespace Torritix.CommonFramework.Registry
                     return new List<string>(root.GetSubKeyNames());
                 }
                 else {
-                    using (RegistryKey regKey = root.OpenSubKey(loc.Key, true)) {
+                    using (RegistryKey regKey = root.OpenSubKey(loc.Key, false)) {
                         if (regKey == null)
                             throw new SystemException("Registry Key Path Invalid");
                         return new List<string>(regKey.GetSubKeyNames());
@@ -189,7 +189,7 @@ namespace Torritix.CommonFramework.Registry
                     return new List<string>(root.GetValueNames());
                 }
                 else {
-                    using (RegistryKey regKey = root.OpenSubKey(loc.Key, true)) {
+                    using (RegistryKey regKey = root.OpenSubKey(loc.Key, false)) {
                         if (regKey == null)
                             throw new SystemException("Registry Key Path Invalid");
                         return new List<string>(regKey.GetValueNames());
@@ -215,7 +215,9 @@ namespace Torritix.CommonFramework.Registry
                     return root.GetValueKind(regLoc.Value);
                 }
                 else {
-                    using (RegistryKey regKey = root.OpenSubKey(regLoc.Key, true)) {
+                    using (RegistryKey regKey = root.OpenSubKey(regLoc.Key, false)) {
+                        if (regKey == null)
+                            throw new SystemException("Registry Key Path Invalid");
                         return regKey.GetValueKind(regLoc.Value);
                     }
                 }
