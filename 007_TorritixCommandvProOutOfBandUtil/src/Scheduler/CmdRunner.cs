@@ -3,6 +3,7 @@ namespace Torritix.Command.vProOutOfBand.Utils.Scheduler
    using System;
    using System.Diagnostics;
    using System.Security.Permissions;
+   using System.Text;
    using Torritix.CommonFramework.Logging;
 
    /// <summary>
@@ -72,12 +73,16 @@ namespace Torritix.Command.vProOutOfBand.Utils.Scheduler
                startInfo.RedirectStandardError = true;
                startInfo.Verb = "runas";
                process.StartInfo = startInfo;
+               StringBuilder errorBuilder = new StringBuilder();
+               process.ErrorDataReceived += (sender, e) => { if (e.Data != null) errorBuilder.AppendLine(e.Data); };
                process.Start();
+               process.BeginErrorReadLine();
 
-               // Output is read to the end before the error stream. Both reads block until the
-               // process closes them.
+               // The error stream is collected in the background while output is read to the end.
+               // Both complete once the process closes them.
                results.StandardOutput = process.StandardOutput.ReadToEnd();
-               results.StandardError = process.StandardError.ReadToEnd();
+               process.WaitForExit();
+               results.StandardError = errorBuilder.ToString();
                // Success depends only on whether anything was written to the error stream. The
                // exit code is never consulted.
                results.Result = string.IsNullOrEmpty(results.StandardError);
