@@ -57,7 +57,7 @@ namespace Torritix.Command.vProOutOfBand.Tests
          string[] lines = File.ReadAllLines(file);
          Assert.Contains("StartBoundary=" + start.ToString("yyyy'-'MM'-'dd'T'HH':'mm':'ss"), lines);
          Assert.Contains("EndBoundary=" + start.AddSeconds(180).ToString("yyyy'-'MM'-'dd'T'HH':'mm':'ss"), lines);
-         Assert.Contains("Path=Execution.exe", lines);
+         Assert.Contains("Path=" + Path.Combine(ProgramConfigData.ExecutionPath, "Execution.exe"), lines);
          Assert.Contains("WorkingDirectory=" + ProgramConfigData.ExecutionPath, lines);
          File.Delete(file);
       }

@@ -239,7 +239,7 @@ namespace Torritix.Command.vProOutOfBand.Utils.Scheduler
          {
             execAction = (IExecAction)task.Actions.Create(_TASK_ACTION_TYPE.TASK_ACTION_EXEC);
             execAction.Id = TASK_EXECUTION_MODULE;
-            execAction.Path = TASK_EXECUTION_MODULE;
+            execAction.Path = Path.Combine(ProgramConfigData.ExecutionPath, TASK_EXECUTION_MODULE);
             execAction.Arguments = string.Empty;
             execAction.WorkingDirectory = ProgramConfigData.ExecutionPath;
 
