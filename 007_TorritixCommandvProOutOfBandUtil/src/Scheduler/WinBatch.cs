@@ -58,8 +58,8 @@ namespace Torritix.Command.vProOutOfBand.Utils.Scheduler
             // X.bat, and the .tmp file is then removed.
             string tempFile = Path.GetTempFileName();
             bat = Path.ChangeExtension(tempFile, ".bat");
-            // Appends, so any existing file with the .bat name is extended rather than replaced.
-            File.AppendAllText(bat, script);
+            // Overwrites, so any existing file with the .bat name is replaced rather than extended.
+            File.WriteAllText(bat, script);
             DeleteFile(tempFile);
          }
          catch (Exception ex)
