@@ -194,12 +194,11 @@ namespace Torritix.Command.vProOutOfBand.Core
 
                     // When the device reports no host or domain, the name is split at the first
                     // dot only. "pc01.corp.example.com" gives host "pc01" and domain
-                    // "corp.example.com". A name without a dot makes strArr[1] throw, and the call
-                    // returns Error.
+                    // "corp.example.com". A name without a dot gets an empty domain name.
                     if (String.IsNullOrEmpty(systemInfo1.HostName) || String.IsNullOrEmpty(systemInfo1.DomainName))
                     {
                         string[] strArr = systemInfo1.NetworkAddress.Split(new char[] { '.' }, 2, StringSplitOptions.None);
-                        systemInfo1.DomainName = strArr[1].ToString();
+                        systemInfo1.DomainName = strArr.Length > 1 ? strArr[1].ToString() : String.Empty;
                         systemInfo1.HostName = strArr[0].ToString();
                     }
                     // A record is written only when none exists for this network address, so an

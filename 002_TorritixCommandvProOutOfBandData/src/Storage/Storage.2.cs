@@ -212,11 +212,9 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
 					context.Torritix_OOBSystems.InsertOnSubmit(TorritixSystem);
 
 					// Splits at the first dot only, so "pc1.corp.example.com" gives Host "pc1" and
-					// Domain "corp.example.com". A name with no dot gives one element, Host[1]
-					// throws, and the catch rethrows before SubmitChanges, so no row from the
-					// batch is saved.
+					// Domain "corp.example.com". A name with no dot gets an empty domain.
 					string[] Host = system.HostName.Split(new char[] { '.' }, 2, StringSplitOptions.None);
-					TorritixSystem.Domain = Host[1].ToString();
+					TorritixSystem.Domain = Host.Length > 1 ? Host[1].ToString() : String.Empty;
 					TorritixSystem.Host = Host[0].ToString();
 					TorritixSystem.Machine_model = "";
 					TorritixSystem.Last_updated = DateTime.Now;
