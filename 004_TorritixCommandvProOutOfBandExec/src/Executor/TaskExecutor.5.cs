@@ -179,7 +179,7 @@ namespace Torritix.Command.vProOutOfBand.Execution.Executor
                     // while method succeeded was 0; we need to continue and try a forced shutdown operation in this case
                     if (result == 2)
                     {
-                        shutdownOK = false; // DCMP-922
+                        shutdownOK = false;
                         // Prepare the error message and flag fatal error
                         taskResults.ResultCode = TaskResultCode.Error;
                         taskResults.ResultDescription = ResultDescription.Default.OS_SHUTDOWN_ERROR;
@@ -332,7 +332,7 @@ namespace Torritix.Command.vProOutOfBand.Execution.Executor
                     // while method succeeded was 0; we need to continue and try a forced shutdown and start operation in this case
                     if (result == 2)
                     {
-                        rebootOK = false;   // DCMP-922
+                        rebootOK = false;
                         // Prepare the error message and flag fatal error
                         taskResults.ResultCode = TaskResultCode.Error;
                         taskResults.ResultDescription = ResultDescription.Default.OS_RESTART_ERROR;
@@ -613,17 +613,17 @@ namespace Torritix.Command.vProOutOfBand.Execution.Executor
             
             if (wsmanClient != null)
             {
-                // DCMP-953 - add BIOS support version validation next to 802.1x and Trust relationship established validation
+                // BIOS support version validation next to 802.1x and Trust relationship established validation
                 if(IsBIOSConfigurationSupported(wsmanClient, systemInfo))
                 {
-                    // DCMP-953 - add BIOS enumeration method to facilitate Trust relationship validation
+                    // BIOS enumeration to facilitate Trust relationship validation
                     var biosAttributes = EnumerateBIOSAttributes(connection, taskResults);
 
                     // null means the connection or enumeration failed. An empty collection can
                     // still be returned, with ResultCode already set to Error.
                     if (biosAttributes != null)
                     {
-                        // DCMP-953 - add SetBIOSAttributes Validation if there is no trusted relationship established
+                        // SetBIOSAttributes only when a trusted relationship is established
                         if (DoesTrustRelationshipExist(biosAttributes))
                         {
                             SetBIOSAttributes(connection, configuration, biosAttributes, taskResults);
@@ -641,7 +641,7 @@ namespace Torritix.Command.vProOutOfBand.Execution.Executor
                                 }
                             }
                         }
-                        // DCMP-953 - If trust has not been established we will error out on Configure 
+                        // If trust has not been established we will error out on Configure 
                         else
                         {
                             taskResults.ResultCode = TaskResultCode.UnsuccessfulBiosPasswordConfig;
@@ -675,7 +675,7 @@ namespace Torritix.Command.vProOutOfBand.Execution.Executor
 
         private static bool CheckTrustRelationshipExist(ICollection<BIOSAttribute> biosAttributes)
         {
-            // DCMP-953 Added checks to confirm existing trust relationship
+            // Checks to confirm existing trust relationship
             // check if BIOS passwords were not set
             bool bTrustRelationshipExist = (GetBIOSAttributePropertyValue(biosAttributes, BIOS_ADMIN_PASSWORD, BIOS_IS_SET).ToString() == "false") &&
                                             (GetBIOSAttributePropertyValue(biosAttributes, BIOS_SYSTEM_PASSWORD, BIOS_IS_SET).ToString() == "false");
