@@ -198,8 +198,8 @@ namespace Torritix.Command.vProOutOfBand.Core
                     if (String.IsNullOrEmpty(systemInfo1.HostName) || String.IsNullOrEmpty(systemInfo1.DomainName))
                     {
                         string[] strArr = systemInfo1.NetworkAddress.Split(new char[] { '.' }, 2, StringSplitOptions.None);
-                        systemInfo1.DomainName = strArr.Length > 1 ? strArr[1].ToString() : String.Empty;
-                        systemInfo1.HostName = strArr[0].ToString();
+                        systemInfo1.DomainName = strArr.Length > 1 ? strArr[1] : String.Empty;
+                        systemInfo1.HostName = strArr[0];
                     }
                     // A record is written only when none exists for this network address, so an
                     // existing entry is never overwritten.

@@ -230,15 +230,13 @@ namespace Torritix.Command.vProOutOfBand.GUI
         // Note: Using TryFindResource instead of FindResource which can throw an exception if the resource cannot be found
         public static T TryLoadResource<T>(string resourceId) where T : class
         {
-            var result = App.Current.TryFindResource(resourceId) as T;
-            return result;
+            return App.Current.TryFindResource(resourceId) as T;
         }
 
         public static T LoadResource<T>(string resourceId)
         {
             // This throws when the key is missing or the resource is not of type T.
-            var result = (T)App.Current.FindResource(resourceId);
-            return result;
+            return (T)App.Current.FindResource(resourceId);
         }
 
         // Note: Converters should typically handle this, but some converters are invoked directly as converters from other converters
@@ -268,8 +266,7 @@ namespace Torritix.Command.vProOutOfBand.GUI
                 throw new ArgumentNullException("converter", "converter cannot be null");
             }
 
-            var result = (R)converter.Convert(value, typeof(R), parameter, CultureInfo.CurrentUICulture);
-            return result;
+            return (R)converter.Convert(value, typeof(R), parameter, CultureInfo.CurrentUICulture);
         }
     }
 }

@@ -36,14 +36,14 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
                 // InvalidOperationException, and nothing in this method catches it.
                 task.AdminPasswordMin = biosPwdRec.Admin_password_min.Value;
                 task.AdminPasswordMax = biosPwdRec.Admin_password_max.Value;
-                task.AdminPasswordClear = (bool)(biosPwdRec.Admin_password_clear == 1);
+                task.AdminPasswordClear = biosPwdRec.Admin_password_clear == 1;
 
                 task.SystemPasswordSet = (biosPwdRec.System_password_set == 1);
                 task.SystemPasswordEncrypted = biosPwdRec.System_password;
                 task.SystemPasswordLengthSet = (biosPwdRec.System_password_length_set == 1);
                 task.SystemPasswordMin = biosPwdRec.System_password_min.Value;
                 task.SystemPasswordMax = biosPwdRec.System_password_max.Value;
-                task.SystemPasswordClear = (bool)(biosPwdRec.System_password_clear == 1);
+                task.SystemPasswordClear = biosPwdRec.System_password_clear == 1;
 
                 task.ContinueOnError = (biosPwdRec.Continue_on_error == 1);
                 task.Reboot = (biosPwdRec.Reboot == 1);

@@ -144,7 +144,7 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
 					return false;
 				}
 
-				IEnumerable<Torritix_OOBClients> clients = dc.Torritix_OOBClients.Where(c => (int)c.Fk_system_id == systemID);
+				IEnumerable<Torritix_OOBClients> clients = dc.Torritix_OOBClients.Where(c => c.Fk_system_id == systemID);
 
 				dc.Torritix_OOBClients.DeleteAllOnSubmit(clients);
 				dc.SubmitChanges();
@@ -214,8 +214,8 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
 					// Splits at the first dot only, so "pc1.corp.example.com" gives Host "pc1" and
 					// Domain "corp.example.com". A name with no dot gets an empty domain.
 					string[] Host = system.HostName.Split(new char[] { '.' }, 2, StringSplitOptions.None);
-					TorritixSystem.Domain = Host.Length > 1 ? Host[1].ToString() : String.Empty;
-					TorritixSystem.Host = Host[0].ToString();
+					TorritixSystem.Domain = Host.Length > 1 ? Host[1] : String.Empty;
+					TorritixSystem.Host = Host[0];
 					TorritixSystem.Machine_model = "";
 					TorritixSystem.Last_updated = DateTime.Now;
 					TorritixSystem.Network_address = system.HostName.ToString();

@@ -196,8 +196,7 @@ namespace Torritix.Command.vProOutOfBand.Execution.AMTUtils
         // Enumerates all sources that the specified ManagedElement is associated to
         public static Collection<CimObjectReferencePair> EnumerateAssociations(IWSManClient wsmanClient, CimReference EPR, string resultClass, string role)
         {
-            Collection<CimObjectReferencePair> associationList = EnumerateAssociationImpl(wsmanClient, EPR, resultClass, role);
-            return associationList;
+            return EnumerateAssociationImpl(wsmanClient, EPR, resultClass, role);
         }
 
         // Performs an enumeration on all of the associations of a certain class for a specific instance of a CIM object (EPR)
@@ -301,8 +300,7 @@ namespace Torritix.Command.vProOutOfBand.Execution.AMTUtils
             // The resource URI is the DMTF CIM schema prefix plus the class name, e.g. the prefix
             // followed by "CIM_RegisteredProfile".
             ReferenceParameters referenceParameters = new ReferenceParameters(RESOURCE_URI_PREFIX_CIM + className, keys.cimKeys);
-            CimReference cimReference = new CimReference("EndpointReference", RESOURCE_URI_PREFIX_CIM + className, REFERNCE_ADDRESS, referenceParameters);
-            return cimReference;
+            return new CimReference("EndpointReference", RESOURCE_URI_PREFIX_CIM + className, REFERNCE_ADDRESS, referenceParameters);
         }
 
         /// <summary>

@@ -271,8 +271,7 @@ namespace Torritix.Command.vProOutOfBand.Execution.Executor
                     // the names are duplicated, the later entries are never returned.
                     if (Attribute.AttributeName.ToLower().Equals(attributeName.ToLower()))
                     {
-                        Data.Tasks.BIOSElements Elements = Attribute.BiosElementsValues;
-                        return Elements;
+                        return Attribute.BiosElementsValues;
                     }
                 }
 

@@ -252,9 +252,9 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
             // A host name with no dot leaves only one part and gets an empty domain name.
             var names = client.HostName.Split(new char[] { '.' }, 2);
 
-            String name = names[0].ToString();
+            String name = names[0];
 
-            String domainname = names.Length > 1 ? names[1].ToString() : String.Empty;
+            String domainname = names.Length > 1 ? names[1] : String.Empty;
 
 
             var v = new ClientSystem(name, domainname, string.Empty, string.Empty, string.Empty, ClientSystemStatus.New);
