@@ -300,8 +300,8 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
         /// <param name="task">updated task data</param>
         private void updateTaskRecord(TorritixAMTPlugin dc, Torritix_OOBTasks taskRec, Task task)
         {
-            // Every update sets Status to 2, whatever its earlier value.
-            taskRec.Status = 2;
+            // Every update sets Status to Pending, whatever its earlier value.
+            taskRec.Status = (byte)TaskStatus.Pending;
             taskRec.Description = task.Description;
             // This cast throws when ScheduledTime has no value, before any client record is
             // touched.

@@ -481,11 +481,12 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
             // Get the indicated task...
             Torritix_OOBTasks taskInfo = getTaskRecord(dc, taskID);
 
-            // Status 2 is moved to 1 only from 2, and UpdateTaskEnd moves 1 back to 2 only from 1;
-            // a call on a task in any other state returns false and changes nothing.
-            if( null != taskInfo && taskInfo.Status == 2)
+            // Pending is moved to OnHold only from Pending, and UpdateTaskEnd moves OnHold back to
+            // Pending only from OnHold; a call on a task in any other state returns false and
+            // changes nothing.
+            if( null != taskInfo && taskInfo.Status == (byte)TaskStatus.Pending)
             {
-                taskInfo.Status = 1;
+                taskInfo.Status = (byte)TaskStatus.OnHold;
                 result = submitChanges(dc);
             }
 
@@ -512,9 +513,9 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
             // Get the indicated task...
             Torritix_OOBTasks taskInfo = getTaskRecord(dc, taskID);
 
-            if (null != taskInfo && taskInfo.Status == 1)
+            if (null != taskInfo && taskInfo.Status == (byte)TaskStatus.OnHold)
             {
-                taskInfo.Status = 2;
+                taskInfo.Status = (byte)TaskStatus.Pending;
                 result = submitChanges(dc);
             }
 
@@ -541,9 +542,9 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
             // Pull up the status information
             Torritix_OOBTasks taskInfo = getTaskRecord(dc, task.TaskID);
 
-            // Only a task whose stored status is 1 is updated; tasks in any other status return
+            // Only a task whose stored status is OnHold is updated; tasks in any other status return
             // false and are neither changed nor rescheduled.
-            if( null != taskInfo && taskInfo.Status == 1 )
+            if( null != taskInfo && taskInfo.Status == (byte)TaskStatus.OnHold )
             {
                 // Determine if the schedule requires updating...
                 bool updateSchedule = (taskInfo.Scheduled_time != task.ScheduledTime || task.RunNow);
