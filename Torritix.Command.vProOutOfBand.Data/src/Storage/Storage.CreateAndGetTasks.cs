@@ -145,9 +145,9 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
                         // rerunAll will be false in the event that the user selects to rerun Pending and Failed Clients only
                         if (rerunAll || client.Result_code != (short)TaskResultCode.Success)
                         {
-                            // A result code of 0 marks the client as not yet run again. Succeeded
-                            // clients keep their results unless rerunAll is set.
-                            client.Result_code = 0;
+                            // NotRun marks the client as not yet run again. Succeeded clients keep
+                            // their results unless rerunAll is set.
+                            client.Result_code = (short)TaskResultCode.NotRun;
                             client.Result_description = string.Empty;
                             client.Result_unavailable_attributes = string.Empty;
                         }
