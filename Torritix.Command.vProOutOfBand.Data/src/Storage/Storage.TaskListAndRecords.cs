@@ -21,8 +21,6 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
         /// </summary>
         public Torritix_OOBTaskList GetTaskList(int CategoryID)
         {
-            bool enableLogging = this.EnableLogging;
-
             TorritixAMTPlugin dc = CreateDataContext();
             if(dc == null)
             {
@@ -41,7 +39,6 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
                 return null;
             }
 
-            enableLogging = this.EnableLogging;
             return classList[0];
         }
 
@@ -87,8 +84,6 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
         /// </summary>
         public bool TaskListIDExists(int CategoryID)
         {
-            bool enableLogging = this.EnableLogging;
-
             bool exists = false;
 
             TorritixAMTPlugin dc = CreateDataContext();
@@ -110,7 +105,6 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
             }
 
             exists = true;
-            enableLogging = this.EnableLogging;
             return exists;
         }
 
@@ -121,11 +115,9 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
         /// </summary>
         public void SetTaskList(Torritix_OOBTaskList cl)
         {
-            bool enableLogging = this.EnableLogging;
-
             TorritixAMTPlugin dc = CreateDataContext();
 
-            if(TaskListIDExists(Convert.ToInt32(cl.CategoryID.ToString())) == false)
+            if(TaskListIDExists(cl.CategoryID) == false)
             {
                 // ExecuteCommand sends {0}..{6} as positional parameters, not as formatted text.
                 // The array order must match the placeholders.
@@ -137,9 +129,6 @@ namespace Torritix.Command.vProOutOfBand.Data.Storage
                 // the insert.
                 dc.ExecuteCommand("update Torritix_OOBTaskList set Task={1},Description={2},Status={3},Client={4},Selected={5},ScheduledTime={6} where CategoryID={0} ", new object[] { cl.CategoryID, cl.Task, cl.Description, cl.Status, cl.Client, cl.Selected, cl.ScheduledTime });
             }
-
-            enableLogging = this.EnableLogging;
-
         }
 
         /// <summary>
