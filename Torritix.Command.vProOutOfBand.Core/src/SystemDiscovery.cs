@@ -266,7 +266,7 @@ namespace Torritix.Command.vProOutOfBand.Core
                 SearchResultCollection results = _directorySearcher.FindAll();
                 _directorySearcher.Dispose();
                 
-                SortedList blist_IP_hostname = new SortedList(new IPAddressTextComparer());
+                SortedList blist_IP_hostname = new SortedList(new NumericIPAddressComparer());
                 foreach (SearchResult result in results)
                 {
 
@@ -446,7 +446,7 @@ namespace Torritix.Command.vProOutOfBand.Core
         /// <summary>
         /// Orders IP address strings by their numeric address bytes.
         /// </summary>
-        private class IPAddressTextComparer : IComparer
+        private class NumericIPAddressComparer : IComparer
         {
             public int Compare(object x, object y)
             {
