@@ -37,13 +37,17 @@ namespace Torritix.Command.vProOutOfBand.Tests
       [Fact]
       public void DBConnStringIsStoredWithItsPasswordEncrypted()
       {
-         ProgramConfigData.DBConnString = "Data Source=srv;Initial Catalog=db;User ID=sa;Password=Secret!1";
+         // The keyword in any case, or its short form pwd, is a password all the same.
+         foreach (string keyword in new[] { "Password", "password", "pwd" })
+         {
+            ProgramConfigData.DBConnString = "Data Source=srv;Initial Catalog=db;User ID=sa;" + keyword + "=Secret!1";
 
-         string stored = File.ReadAllText(Directory.GetFiles(Environment.GetEnvironmentVariable("MONO_REGISTRY_PATH"), "values.xml", SearchOption.AllDirectories)
-            .Single(f => f.ToLowerInvariant().Contains("commandintelvprooutofband")));
-         Assert.Contains("DBConnString", stored);
-         Assert.DoesNotContain("Secret!1", stored);
-         Assert.Contains("Password=Secret!1", ProgramConfigData.DBConnString);
+            string stored = File.ReadAllText(Directory.GetFiles(Environment.GetEnvironmentVariable("MONO_REGISTRY_PATH"), "values.xml", SearchOption.AllDirectories)
+               .Single(f => f.ToLowerInvariant().Contains("commandintelvprooutofband")));
+            Assert.Contains("DBConnString", stored);
+            Assert.DoesNotContain("Secret!1", stored);
+            Assert.Contains("Password=Secret!1", ProgramConfigData.DBConnString);
+         }
       }
 
       [Fact]

@@ -87,8 +87,9 @@ namespace Torritix.Command.vProOutOfBand.Utils.Settings
         //Strings
         private const string CURRENT_DIRECTORY = ".";
 
-        // Connection string password key
+        // Connection string password key and its short form
         private const string ConStrPassword = "Password=";
+        private const string ConStrPwd = "Pwd=";
 
         #endregion Private Constants
 
@@ -315,7 +316,7 @@ namespace Torritix.Command.vProOutOfBand.Utils.Settings
             set
             {
                 // The password is protected before it is written, so the registry never receives
-                // the plain password when "Password=" is present.
+                // the plain password when "Password=" or "Pwd=" is present.
                 string encrValue = MaskDatabaseConnectionString(value);
                 //Check for empty encrypted string
                 SetStringValueInRegistry(REGISTRY_VALUE_DATABASE_CONNECTION, (string.IsNullOrEmpty(encrValue)) ? value : encrValue);
@@ -652,8 +653,9 @@ namespace Torritix.Command.vProOutOfBand.Utils.Settings
         public static string MaskDatabaseConnectionString(string connectionString)
         {
 
-            // Returns the input unchanged when it has no "Password=" part; a null input throws.
-            if (!(connectionString.IndexOf(ConStrPassword) > -1))
+            // Returns the input unchanged when it has no "Password=" or "Pwd=" part, in any case;
+            // a null input throws.
+            if (!(connectionString.IndexOf(ConStrPassword, StringComparison.OrdinalIgnoreCase) > -1 || connectionString.IndexOf(ConStrPwd, StringComparison.OrdinalIgnoreCase) > -1))
             {
                 return connectionString;    //Not a valid format so just returning
             }
