@@ -227,9 +227,10 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
             }
         }
         /// <summary>
-        /// The strength check runs first and returns at once on failure, so the confirmation is
-        /// compared only with a strong new password. An empty new password skips the strength
-        /// check, and if either field is empty any earlier problem is cleared.
+        /// The strength check runs first and returns on failure once the ready flag is
+        /// recomputed, so the confirmation is compared only with a strong new password. An empty
+        /// new password skips the strength check, and if either field is empty any earlier
+        /// problem is cleared.
         /// </summary>
         private void ValidateNewPassword()
         {
@@ -246,6 +247,7 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
                     {
                         PasswordProblem = PasswordProblemType.NewPasswordIssue;
                         PasswordMessage = App.LoadResource<string>("localStrongPasswordErrorMessage");
+                        EvalSelections();
                         return;
                     }
                 }
