@@ -165,7 +165,7 @@ namespace Torritix.Command.vProOutOfBand.GUI.ViewModels
 				}
 
 				// The event type is taken from ID before CreateTask overwrites it: a zero ID
-				// reports StartTask, a non-zero ID reports SuccessfullyCompleted.
+				// reports Created, a non-zero ID reports Updated.
 				var eventtype = (ID == 0) ? TaskEventType.Created : TaskEventType.Updated;
 				ID = TaskFacade.CreateTask(task);
 
